@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class ActiveAni : MonoBehaviour {
+	
+	private DataManager data;
+	private AnimationClip[] m_AniClips;
+	private string str;
+	
+	public Transform Target;
+	public float ActiveDis;
+	
+	// Use this for initialization
+	void Start () {
+		data = DataManager.self;
+		str = "Take 001";
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (Target == null)
+		{
+			return;
+		}
+		float dis = Vector3.Distance(data.Player.position, Target.position);
+		if(dis < ActiveDis)
+		{
+			animation[str].speed = 1.6f;
+			animation.Play();
+			Destroy(this);
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class ChangeAttribute : MonoBehaviour {
+    public int nextCameraAttribute;
+    public int nextTheme = 1;
+
+    float[] MaxOffset={2,2.4f,2.2f,2,2,6};
+
+    private CameraFollow camer;
+    private DataManager data;
+    
+    // Use this for initialization
+    void Start()
+    {
+        camer = CameraFollow.self;
+        data = DataManager.self;
+        if (collider)
+        {
+            collider.isTrigger = true;
+        }
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "hitCollider")
+        {
+            camer.SetCameraAttribue(nextCameraAttribute);
+            data.MaxOffset=MaxOffset[nextTheme-1];
+            Destroy(this);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class ObstacleGuideMove : MonoBehaviour {
+
+	public SplineController scontrol;
+
+	// Use this for initialization
+	void Start () {
+		scontrol.Setup(true);
+	}
+
+	float startTime = 0;
+	public float moveSpeed = 0.05f;
+
+	// Update is called once per frame
+	void Update () {
+	
+		startTime += Time.deltaTime * moveSpeed;
+		
+		gameObject.transform.position = scontrol.getPoint(Mathf.Repeat(startTime,1.0f));
+	}
+}

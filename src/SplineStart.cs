@@ -1,0 +1,43 @@
+using UnityEngine;
+using System.Collections;
+
+public class SplineStart : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+        if (!collider)
+        {
+            BoxCollider collider = gameObject.AddComponent<BoxCollider>();
+            collider.isTrigger = true;
+            collider.center = new Vector3(2f, 3f, 0f);
+            collider.size = new Vector3(4f, 10f, 12f);
+        }
+        else
+        {
+            collider.isTrigger = true;
+        }
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Player")
+        {
+            StartCoroutine("setSplineStart");
+        }
+    }
+    IEnumerator setSplineStart()
+    {
+        if (DataManager.self.isAccel)
+        {
+            yield return new WaitForSeconds(0.1f);
+        }
+        else
+        {
+            yield return new WaitForSeconds(0.2f);
+        }
+        PlayerCtrl.self.SetSplineStart(transform);
+    }
+
+}

@@ -1,0 +1,42 @@
+/*
+ * Result statistics: in Start, fills in the last run's coin, score and distance, the best of each,
+ * and the saved coin total from DataManager.
+ */
+using UnityEngine;
+
+public class UI_ShowStat : MonoBehaviour {
+	public UILabel labelCoin;
+	public UILabel labelScore;
+	public UILabel labelDistance;
+	public UILabel labelMaxCoin;
+	public UILabel labelMaxScore;
+	public UILabel labelMaxDistance;
+	public UILabel labelTatalCoin;
+	private DataManager data ;
+	
+	// Use this for initialization
+	void Start () {
+		data = DataManager.self;
+		// Unassigned labels are skipped. Start runs only once per component, so if this panel is
+		// hidden and shown again, the labels keep their first values.
+		if(labelCoin)
+			labelCoin.text = data.LastCoin.ToString();
+		if(labelScore)
+			labelScore.text = data.LastScore.ToString();
+		if(labelDistance)
+			labelDistance.text = data.LastDistance.ToString();
+		if(labelMaxCoin)
+			labelMaxCoin.text = data.MaxCoin.ToString();
+		if(labelMaxScore)
+			labelMaxScore.text = data.MaxScore.ToString();
+		if(labelMaxDistance)
+			labelMaxDistance.text = data.MaxDistance.ToString();
+		if(labelTatalCoin)
+			labelTatalCoin.text = data.TotalCoin.ToString();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
