@@ -5,6 +5,7 @@ public class PlayerCtrl : MonoBehaviour
 {
 
     private Vector2 touchBegin = Vector2.zero;
+    private bool moveing;
     public DataManager data;
     public MapManager mapMgr;
     private float angleValue = 0.6f;
@@ -181,6 +182,27 @@ public class PlayerCtrl : MonoBehaviour
                 applyShift();
         }
         UpdateCoinSound();//更新金币的音效
+        ReadGesture();
+    }
+
+    void ReadGesture()
+    {
+        if (Input.GetMouseButtonDown(0))
+            touchBegin = Input.mousePosition;
+        if (!Input.GetMouseButtonUp(0))
+            return;
+        Vector2 move = (Vector2)Input.mousePosition - touchBegin;
+        if (move.magnitude < length)
+            SetGestureId(Gesture.click);
+        else if (Mathf.Abs(move.x) > Mathf.Abs(move.y))
+            SetGestureId(move.x > 0 ? Gesture.right : Gesture.left);
+        else
+            SetGestureId(move.y > 0 ? Gesture.up : Gesture.down);
+    }
+
+    public void setMoveing(bool b)
+    {
+        moveing = b;
     }
 
     void FixedUpdate()
@@ -632,7 +654,7 @@ public class PlayerCtrl : MonoBehaviour
 
     float AdjustRotation()
     {
-        if (data.status != PlayerStatus.Normal)
+        if (data.status != PlayerStatus.Run)
         {
             return 0f;
         }

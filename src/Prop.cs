@@ -1,17 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum PropType
-{
-	Coin,
-	Treasure,
-	Magnet,
-	Accel,
-	Invisible,
-    Parachute,
-    Skate,
-}
-	
 public class Prop : MonoBehaviour {
 	public PropType type;
 	
@@ -166,6 +155,6 @@ public class Prop : MonoBehaviour {
             data.Coin += data.ValueTreasure;
             data.Score += data.ValueTreasure;
         }
-        AssetManager.self.addObject(this.gameObject);
+        AssetManager.self.PutbackCoin(this.gameObject);
 	}	
 }

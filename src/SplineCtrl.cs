@@ -24,7 +24,7 @@ public class SplineCtrl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (mapMgr.GetCurrentMap() == null) return;
+        if (mapMgr.GetCurMap() == null) return;
         Vector3 cp = transform.localPosition;
         float y = (transform.localPosition - lastPostion).z;
         // Example: a z jump of 60 becomes exactly +40 and one of -50 becomes -1; when SpeedMulti
@@ -51,10 +51,10 @@ public class SplineCtrl : MonoBehaviour {
         lastPostion = transform.localPosition;
 		// Without a spline the player is marked as not moving.
 		if (!sc) {
-			data.player.setMoveing(false);
+			PlayerCtrl.self.setMoveing(false);
 			return;
         }
-        data.player.setMoveing(true);
+        PlayerCtrl.self.setMoveing(true);
 
         percent = sc.getPercent();
         if (float.IsNaN(percent)) {
@@ -62,7 +62,7 @@ public class SplineCtrl : MonoBehaviour {
             return;
         }
 
-        Transform t = data.player.transform;
+        Transform t = PlayerCtrl.self.transform;
         t.localPosition = transform.localPosition;
         // A slerp rate of 5 turns slowly, while 55 almost snaps to the heading.
         if (accelRotate) {

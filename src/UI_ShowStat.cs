@@ -1,5 +1,5 @@
 /*
- * Result statistics: in Start, fills in the last run's coin, score and distance, the best of each,
+ * Result statistics: each time the panel shows, fills in the last run's coin, score and distance, the best of each,
  * and the saved coin total from DataManager.
  */
 using UnityEngine;
@@ -14,11 +14,9 @@ public class UI_ShowStat : MonoBehaviour {
 	public UILabel labelTatalCoin;
 	private DataManager data ;
 	
-	// Use this for initialization
-	void Start () {
+	void OnEnable () {
 		data = DataManager.self;
-		// Unassigned labels are skipped. Start runs only once per component, so if this panel is
-		// hidden and shown again, the labels keep their first values.
+		// Unassigned labels are skipped.
 		if(labelCoin)
 			labelCoin.text = data.LastCoin.ToString();
 		if(labelScore)

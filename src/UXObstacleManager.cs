@@ -23,6 +23,8 @@ public class UXObstacleManager : MonoBehaviour {
 	int obstacleCount = 3	;
 	void OnEnable()
 	{
+		obstacles = new GameObject[MaxCount];
+		StartCoroutine(createObstacles());
 	}
 
 	IEnumerator createObstacles()
