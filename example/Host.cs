@@ -172,7 +172,8 @@ public class Host
         if (pc != null && pc.gameObject.activeInHierarchy && MapManager.self.GetCurMap() != null)
         {
             Transform t = pc.transform;
-            s.Append("\nplayer: at " + V(t.position) + " heading " + F(t.eulerAngles.y) + ", mode " + pc.CurMapMode + ", status " + d.status);
+            s.Append("\nplayer: at " + V(t.position) + " heading " + F(t.eulerAngles.y) + ", mode " + pc.CurMapMode + ", status " + d.status
+                + ", playing " + Clip(pc.normal));
             MapManager mm = MapManager.self;
             if (mm != null && mm.GetCurMap() != null)
                 s.Append(", theme " + mm.GetCurMapTheme() + ", on " + mm.GetCurMap().name);
@@ -181,13 +182,15 @@ public class Host
         if (cf != null && GameMaster.gameState != GameState.GameStart)
         {
             Skybox sky = cf.GetComponent<Skybox>();
-            s.Append("\ncamera: at " + V(cf.transform.position) + ", attribute " + cf.curSceneId + ", far " + F(cf.camera.farClipPlane)
+            Vector3 e = cf.transform.eulerAngles;
+            s.Append("\ncamera: at " + V(cf.transform.position) + " pitch " + F(e.x) + " yaw " + F(e.y) + ", attribute " + cf.curSceneId + ", far " + F(cf.camera.farClipPlane)
                 + ", fog to " + F(RenderSettings.fogEndDistance) + ", skybox " + (sky.material != null ? sky.material.name : "none")
-                + (CameraFollow.isShake || (d != null && d.isShakeCamera()) ? ", shaking" : ""));
+                + (CameraFollow.isShake || (d != null && d.isShakeCamera()) ? ", shaking" : "") + (cf.screenFlash.activeInHierarchy ? ", flash" : ""));
         }
         MainUI mu = MainUI.self;
         if (mu != null && Scene.BackGround.activeInHierarchy)
-            s.Append("\nmenu: hero " + (mu.selectedId == 2 ? "woman" : "man") + ", arrow at " + V(mu.arrow.transform.localPosition)
+            s.Append("\nmenu: hero " + (mu.selectedId == 2 ? "woman" : "man") + " (" + Clip(mu.PlayerMan) + ", " + Clip(mu.PlayerWomen) + ")"
+                + ", highlighted " + (Lit(mu.PlayerWomen) ? Lit(mu.PlayerMan) ? "both" : "woman" : Lit(mu.PlayerMan) ? "man" : "none") + ", arrow at " + V(mu.arrow.transform.localPosition)
                 + ", woman " + (d.isWomenActive ? "unlocked" : "locked"));
         if (PlayerData.self != null && SoundManager.self != null)
         {
@@ -198,6 +201,19 @@ public class Host
         s.Append("\nads: " + (ads.Count > adsSeen ? string.Join("; ", ads.GetRange(adsSeen, ads.Count - adsSeen)) : "none"));
         adsSeen = ads.Count;
         return s.ToString();
+    }
+
+    static bool Lit(GameObject hero)
+    {
+        return hero.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.shader.name == "iPhone/SolidTexture";
+    }
+
+    static string Clip(GameObject hero)
+    {
+        foreach (string c in Scene.HeroClips.Split(' '))
+            if (hero.animation.IsPlaying(c.Split(':')[0]))
+                return c.Split(':')[0];
+        return "no clip";
     }
 
     static string Gesture(GameObject guide)

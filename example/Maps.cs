@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Maps
 {
-    const float W = 20f, Obs = 30f;
+    const float W = 20f, Obs = 40f;
     static Transform holder;
     static List<GameObject> list;
     static GameObject cur, dropProp;
@@ -72,7 +72,7 @@ public static class Maps
             TurnMode.Straight, TurnMode.TRoad, TurnMode.Jump, TurnMode.LeftHalf };
         for (int i = 1; i <= t5.Length; i++)
         {
-            Ground(5, i, t5[i - 1], i == 1 ? 100 : 60, i == 9 ? 25 : 0);
+            Ground(5, i, t5[i - 1], i == 1 ? 100 : 60, i == 9 ? 35 : 0);
             if (i == 1)
                 GroundStart();
             if (i == 2 || i == 7)
@@ -102,7 +102,7 @@ public static class Maps
         TurnMode[] t6 = { TurnMode.Straight, TurnMode.Left, TurnMode.Right, TurnMode.Jump, TurnMode.Down, TurnMode.TRoad };
         for (int i = 1; i <= t6.Length; i++)
         {
-            Ground(6, i, t6[i - 1], 60, i == 4 ? 25 : 0);
+            Ground(6, i, t6[i - 1], 60, i == 4 ? 35 : 0);
             if (i == 1)
             {
                 GameObject b = Go("Bats", 40, 6, 0);
@@ -268,7 +268,8 @@ public static class Maps
         cur.AddComponent<CreateCoins>();
     }
 
-    // Sky piece 1 (start) and 2 (repeated) fall 80; piece 0 is the sky's way down to theme 5.
+    // Sky piece 1 (start) and 2 (repeated) fall 80; piece 0 is the sky's way down to theme 5, whose
+    // first piece starts under the falling hero, so he lands on it.
     static void Sky(int id)
     {
         Piece(1, id == 0 ? "T5" : "" + id, id, id == 0 ? 5 : 0, TurnMode.Straight, MapMode.Fall);
@@ -285,14 +286,14 @@ public static class Maps
             GameObject normal = Mode(MapMode.Normal, 67);
             normal.SetActive(false);
             Gate("Landing", 62, 3).AddComponent<PlayerLanding>().changeSceneTrigger = normal;
-            Floor(-60, 140, -70);
-            Tagged(Trig("DeadZone", 40, -110, 0, 400, 4, 400), "Dead");
-            node.EndPoint = End("EndPoint", 140, -70, 0, 0);
+            Floor(-60, 60, -70);
+            Tagged(Trig("DeadZone", 0, -110, 0, 400, 4, 400), "Dead");
+            node.EndPoint = End("EndPoint", -1, -70, 0, 0);
             return;
         }
         node.EndPoint = Go("EndPoint", 0, -80, 0).transform;
         node.EndPoint.localEulerAngles = V(0, 0, 270);
-        GameObject para = Trig("Parachute", 0, -40, 0, 32, 32, 32);
+        GameObject para = Trig("Parachute", 0, -40, 0, 16, 16, 16);
         para.transform.localScale = Vector3.zero;
         para.AddComponent<Prop>().type = PropType.Parachute;
         CreateParachute cp = cur.AddComponent<CreateParachute>();
@@ -323,7 +324,7 @@ public static class Maps
             Tagged(Trig("Barrier", Obs, 0.6f, 0, 2, 1.2f, W), "Dead");
         if (turn == TurnMode.Down)
             Tagged(Trig("SlideBar", Obs, 2.9f, 0, 2, 3.4f, W), "DeadDown").AddComponent<SlideTrigger>();
-        Tagged(Trig("DeadZone", len / 2, -30, 0, len + 60, 4, W + 60), "Dead");
+        Tagged(Trig("DeadZone", len / 2, -30, 0, len + 200, 4, W + 200), "Dead");
         if (!start)
             (node.SplineStart = Trig("SplineStart", 1.1f, 3, 0, 2.2f, 8, W).transform).gameObject.AddComponent<SplineStart>();
         if (turn != TurnMode.Left && turn != TurnMode.Right && turn != TurnMode.TRoad)
@@ -340,19 +341,20 @@ public static class Maps
         GameObject tc = Go("TurnCollider", c, 0, 0);
         tc.transform.localScale = V(20, 10, 12);
         tc.AddComponent<TurnCollider>().type = turn;
-        if (turn != TurnMode.Right)
-            Branch(1, c);
         if (turn != TurnMode.Left)
-            Branch(2, c);
+            Branch(2, c, turn == TurnMode.Right);
+        if (turn != TurnMode.Right)
+            Branch(1, c, true);
     }
 
     // The exit of a corner: id 1 turns left (+z, EndPoint), id 2 right (-z, EndPoint2 on a T-road).
-    static void Branch(int id, float c)
+    // The right branch's spline comes first, the one a boost takes through a T-road.
+    static void Branch(int id, float c, bool first)
     {
         float s = id == 1 ? 1 : -1;
         Tagged(Solid("Branch" + id, c, -1, s * 15, W, 2, 10), "Terrain");
         Transform e = End("EndPoint" + id, c, 0, s * 20, id == 1 ? 270 : 90);
-        if (node.EndPoint == null)
+        if (first)
             node.EndPoint = e;
         else
             node.EndPoint2 = e;

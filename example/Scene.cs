@@ -16,7 +16,7 @@ public static class Scene
     public static List<GameObject> Panels = new List<GameObject>();
     public static GameObject Player, Camera, UIRoot, BackGround, Prefabs;
 
-    const string HeroClips = "Run:0.8L Fly:1L Coast:1L Swim:1L TurnLeft:0.5 TurnRight:0.5 JumpWater:1.2 JumpFly:1.5 EndFly:1.5 Die:1.5 "
+    public const string HeroClips = "Run:0.8L Fly:1L Coast:1L Swim:1L TurnLeft:0.5 TurnRight:0.5 JumpWater:1.2 JumpFly:1.5 EndFly:1.5 Die:1.5 "
         + "Jump:0.96 Jump2:0.96 Jump3:0.96 Slide:0.8 Skate:1L Idle:2.5 Fall:1 FallLoop:1L Slide2:1 Slide2Loop:1L JumpDown:1 Roll:0.8 "
         + "Selected:1 SelectedIdle:2L DisSelected:1 JumpOutPlane:2";
 
@@ -124,6 +124,7 @@ public static class Scene
             mc.idleName = "Idle";
             mc.ragdollPrefab = ragdoll;
             mc.Dust = dust;
+            mc.book = Go("Book", hero.transform, false);
             Transform snd = Go("Sounds", hero.transform).transform;
             mc.hitWallSound = Sound(snd, "hitWall", 0.5f, false);
             mc.slideSound = Sound(snd, "slide", 0.8f, false);
@@ -249,10 +250,10 @@ public static class Scene
         ui.StoreUI = store;
         StoreUI su = store.AddComponent<StoreUI>();
         su.coins = Label(store.transform, "Coins", "0");
-        su.coinGroup = Group(store, "CoinGroup", "UpgradeMultiCoin");
-        su.magnetGroup = Group(store, "MagnetGroup", "UpgradeMagnet");
-        su.ignoretLGroup = Group(store, "IgnoreGroup", "UpgradeIgnore");
-        su.hideGroup = Group(store, "HideGroup", "UpgradeInvisible");
+        su.coinGroup = Group(store, "CoinGroup", "Lucky coins", "UpgradeMultiCoin");
+        su.magnetGroup = Group(store, "MagnetGroup", "Magnet", "UpgradeMagnet");
+        su.ignoretLGroup = Group(store, "IgnoreGroup", "Boost", "UpgradeIgnore");
+        su.hideGroup = Group(store, "HideGroup", "Invincibility", "UpgradeInvisible");
         Btn(store, "ExitButton", UIRoot, "ExitStore");
 
         GameObject stat = Panel("StatUI", ur, false);
@@ -374,9 +375,10 @@ public static class Scene
         s.labelTatalCoin = Label(p, "TotalCoin", "0");
     }
 
-    static GameObject Group(GameObject store, string name, string upgrade)
+    static GameObject Group(GameObject store, string name, string title, string upgrade)
     {
         GameObject g = Go(name, store.transform);
+        Label(g.transform, "Name", title);
         for (int i = 1; i <= 5; i++)
             Sprite(g.transform, "levelNode" + i, "star");
         Label(g.transform, "cost", "");

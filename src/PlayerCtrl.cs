@@ -1116,6 +1116,7 @@ public class PlayerCtrl : MonoBehaviour
                 swimParticle.SetActiveRecursively(false);
                 windParticle.SetActiveRecursively(false);
                 normal.transform.localRotation = Quaternion.identity;
+                transform.rotation = Quaternion.LookRotation(Vector3.Cross(transform.right, Vector3.up));
             }
             else
             {
@@ -1240,6 +1241,7 @@ public class PlayerCtrl : MonoBehaviour
         modelControl.DisableRagdoll();
         modelControl.setRevivePose();
         MapManager.self.EnableMapCollider();
+        CameraFollow.self.SetFollow(true);
         base.enabled = true;
         beforeTurn = false;
 

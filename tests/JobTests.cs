@@ -1,3 +1,5 @@
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class JobTests : Play
@@ -10,6 +12,220 @@ public class JobTests : Play
         Assert.Contains("showInterstitialAd gamestart; showBannerAd 7; showBannerAd 7", early);
         string screen = Do("wait 1.5", "show");
         Assert.Contains("panels: BackGround MainMenu", screen);
-        Assert.Contains("hero man, arrow at (-140.0, 210.0, 0.0)", screen);
+        Assert.Contains("hero man", screen);
+        Assert.Contains("arrow at (-140.0, 210.0, 0.0)", screen);
+        Launch("musicOn", 0, "TotalCoin", 1234, "isWomenActive", 1);
+        string saved = Do("wait 4.5", "show");
+        Assert.Contains("total coins 1234", saved);
+        Assert.Contains("hero man", saved);
+        Assert.Contains("woman unlocked", saved);
+        Assert.Contains("music: off, volume 0.0", saved);
+    }
+
+    [Fact]
+    public void HeroChoice_CameraClipThenChoiceArrowHighlightAndBack()
+    {
+        string clip = Do("wait 4.5", "click OnPlay", "wait 1.4", "show");
+        Assert.Contains("panels: BackGround\n", clip);
+        Assert.Contains("panels: BackGround ChooseUI\n", Do("wait 0.2", "show"));
+        string locked = Do("click ClickWomen", "show");
+        Assert.Contains("panels: BackGround ChooseUI ActiveRoleUI", locked);
+        Assert.Contains("hero man", locked);
+        Assert.Contains("arrow at (-140.0, 210.0, 0.0)", locked);
+        DataManager.self.isWomenActive = true;
+        string woman = Do("click ClickWomen", "wait 1.1", "show");
+        Assert.Contains("hero woman", woman);
+        Assert.Contains("highlighted woman, arrow at (160.0, 200.0, 0.0)", woman);
+        string man = Do("click ClickMan", "wait 1.1", "show");
+        Assert.Contains("hero man", man);
+        Assert.Contains("highlighted man, arrow at (-140.0, 210.0, 0.0)", man);
+        Assert.DoesNotContain("MainMenu", Do("click ChoosePlayerBack", "wait 1.4", "show"));
+        Assert.Contains("panels: BackGround MainMenu", Do("wait 0.2", "show"));
+    }
+
+    [Fact]
+    public void UnlockWoman_TakesFiftyThousandForGoodOrTipsTooFew()
+    {
+        Launch("TotalCoin", 49999);
+        Do("wait 4.5", "click OnPlay", "wait 1.5", "click ClickWomen");
+        string poor = Do("click ActiveYes", "wait 1", "show");
+        Assert.Contains("label ActiveRoleUI/Tip: Not Enough Coin!", poor);
+        Assert.Contains("total coins 49999", poor);
+        Assert.Contains("woman locked", poor);
+        Assert.Equal(1f, Alpha("ActiveRoleUI", "Tip"));
+        Do("click ActiveYes");
+        Assert.True(Alpha("ActiveRoleUI", "Tip") < 0.1f);
+        DataManager.self.TotalCoin = 50000;
+        string paid = Do("click ActiveYes", "show");
+        Assert.DoesNotContain("ActiveRoleUI", paid);
+        Assert.Contains("total coins 0", paid);
+        Assert.Contains("woman unlocked", paid);
+        Launch();
+        string later = Do("wait 4.5", "show");
+        Assert.Contains("total coins 0", later);
+        Assert.Contains("woman unlocked", later);
+    }
+
+    [Fact]
+    public void Store_UpgradeSavedTooFewCoinsChangesNothingExitBack()
+    {
+        Launch("TotalCoin", 6999);
+        string bought = Do("wait 4.5", "click OnStore", "click UpgradeMagnet", "show");
+        Assert.Contains("label StoreUI/Coins: 4999", bought);
+        Assert.Contains("sprite StoreUI/MagnetGroup/levelNode1: star", bought);
+        Assert.Contains("label StoreUI/MagnetGroup/cost: 5000", bought);
+        string poor = Do("click UpgradeMagnet", "show");
+        Assert.Contains("label StoreUI/Coins: 4999", poor);
+        Assert.Contains("label StoreUI/MagnetGroup/cost: 5000", poor);
+        Assert.DoesNotContain("MagnetGroup/levelNode2", poor);
+        Launch();
+        string later = Do("wait 4.5", "click OnStore", "show");
+        Assert.Contains("label StoreUI/Coins: 4999", later);
+        Assert.Contains("MagnetGroup/levelNode1", later);
+        Assert.DoesNotContain("MagnetGroup/levelNode2", later);
+        Assert.Contains("panels: BackGround MainMenu", Do("click ExitStore", "show"));
+    }
+
+    [Fact]
+    public void Stats_ShowCurrentValuesEachTime()
+    {
+        Launch("LastScore", 300, "LastCoin", 7, "LastDistance", 150, "MaxScore", 900, "MaxCoin", 40, "MaxDistance", 620f, "TotalCoin", 2500);
+        string stats = Do("wait 4.5", "click OnStat", "show");
+        Assert.Contains("panels: BackGround StatUI", stats);
+        foreach (string l in new[] { "LastScore: 300", "LastCoin: 7", "LastDistance: 150", "BestScore: 900", "BestCoin: 40", "BestDistance: 620", "TotalCoin: 2500" })
+            Assert.Contains("label StatUI/" + l, stats);
+        Assert.Contains("panels: BackGround MainMenu", Do("click ExitStat", "show"));
+        Assert.Contains("label StatUI/TotalCoin: 500", Do("click OnStore", "click UpgradeMagnet", "click ExitStore", "click OnStat", "show"));
+    }
+
+    [Fact]
+    public void Music_TogglesSavesVolumeAndSprite()
+    {
+        string off = Do("wait 4.5", "click OnMusic", "show");
+        Assert.Contains("sprite MainMenu/MusicButton/Icon: 7", off);
+        Assert.Contains("music: off, volume 0.0", off);
+        Launch();
+        Assert.Contains("music: off, volume 0.0", Do("wait 4.5", "show"));
+        string on = Do("click OnMusic", "show");
+        Assert.Contains("sprite MainMenu/MusicButton/Icon: 12", on);
+        Assert.Contains("music: on, volume 1.0", on);
+        Launch();
+        Assert.Contains("music: on, volume 1.0", Do("wait 4.5", "show"));
+    }
+
+    [Fact]
+    public void SavedProgress_LastsAcrossLaunches()
+    {
+        Launch("MaxScore", 90000, "TotalScore", 5, "TotalCoin", 3, "LevelAccel", 2, "isWomenActive", 1, "isRunGuide", 0);
+        Sky();
+        Do("wait 1");
+        int score = DataManager.self.Score, distance = DataManager.self.Distance;
+        Assert.True(distance > 0);
+        Do("click Pause", "click MainMenu");
+        Launch();
+        string stats = Do("wait 4.5", "click OnStat", "show");
+        Assert.Contains("StatUI/BestScore: 90000", stats);
+        Assert.Contains("StatUI/BestDistance: " + distance, stats);
+        Assert.Contains("StatUI/LastScore: " + score, stats);
+        Assert.Contains("StatUI/LastDistance: " + distance, stats);
+        Assert.Contains("StatUI/TotalCoin: 3", stats);
+        Assert.Contains("woman unlocked", stats);
+        DataManager d = DataManager.self;
+        Assert.Equal(5 + score, d.TotalScore);
+        Assert.Equal(distance, d.TotalDistance);
+        Assert.Equal(2, d.LevelAccel);
+        Assert.False(d.isRunGuide);
+        Assert.True(d.isFlyGuide);
+    }
+
+    [Fact]
+    public void ExitAndAdButtons_ReachTheAdSdkAndQuit()
+    {
+        Assert.Contains("linkTo moregame; linkTo gamescore; showInterstitialAd gamegift", Do("wait 4.5", "click MoreGame", "click Rate", "click AdBox", "show"));
+        string exit = Do("key Escape", "show");
+        Assert.Contains("ConfirmExitUI", exit);
+        Assert.Contains("ads: showInterstitialAd gameexit", exit);
+        Assert.False(host.Quit);
+        string quit = Do("click ConfirmExit", "show");
+        Assert.Contains("the game quit", quit);
+        Assert.Contains("ads: closeBannerAd", quit);
+        Launch();
+        string sdk = Do("wait 4.5", "key Escape", "key Escape", "show");
+        Assert.Contains("the game quit", sdk);
+        Assert.Contains("destroy", sdk);
+    }
+
+    [Fact]
+    public void Pause_ShowsPanelResumeCountsAndMainMenu()
+    {
+        Sky();
+        string paused = Do("click Pause", "show");
+        Assert.Contains("state: Pause\npanels: PauseUI", paused);
+        Assert.Contains("ads: showInterstitialAd gamepause", paused);
+        Assert.Contains("music: on, volume 1.0, not playing", paused);
+        Assert.Equal(Line(paused, "player:"), Line(Do("wait 1", "show"), "player:"));
+        Assert.Contains("sprite CountNum: num3", Do("click Resume", "show"));
+        string counting = Do("click Pause", "wait 1", "show");
+        Assert.Contains("sprite CountNum: num2", counting);
+        Assert.Contains("ads: none", counting);
+        Assert.Contains("sprite CountNum: num1", Do("wait 1", "show"));
+        string running = Do("wait 1", "show");
+        Assert.Contains("state: Running", running);
+        Assert.Contains("music: on, volume 1.0, playing", running);
+        Assert.DoesNotContain("CountNum", running);
+        Assert.NotEqual(Line(running, "player:"), Line(Do("wait 0.5", "show"), "player:"));
+        string menu = Do("click Pause", "click MainMenu", "show");
+        Assert.Contains("panels: BackGround MainMenu", menu);
+        Assert.DoesNotContain("player:", menu);
+    }
+
+    [Fact]
+    public void ResultScreen_LastAndBestsRestartStoreAndMenu()
+    {
+        Launch("MaxScore", 90000, "MaxCoin", 70);
+        Sky();
+        Do("wait 1");
+        Die();
+        string result = Do("wait 10", "show");
+        DataManager d = DataManager.self;
+        Assert.Contains("panels: AccountUI", result);
+        Assert.Contains("AccountUI/LastScore: " + d.Score, result);
+        Assert.Contains("AccountUI/LastDistance: " + d.Distance, result);
+        Assert.Contains("AccountUI/BestScore: 90000", result);
+        Assert.Contains("AccountUI/BestCoin: 70", result);
+        Assert.Contains("AccountUI/BestDistance: " + d.Distance, result);
+        Assert.Contains("panels: StoreUI", Do("click AcountToShore", "show"));
+        Assert.Contains("panels: AccountUI", Do("click ExitStore", "show"));
+        string again = Do("click Restart", "wait 2", "show");
+        Assert.Contains("state: Running\npanels: PlayingUI", again);
+        Assert.Contains("theme 1, on Map_1_1", again);
+        Die();
+        Assert.Contains("panels: BackGround MainMenu", Do("wait 10", "click OnMainMenu", "show"));
+    }
+
+    [Fact]
+    public void Revive_CountsDownPaysResumesShieldedOrTipsThenResults()
+    {
+        Launch("TotalCoin", 1400);
+        Sky();
+        string offer = Die();
+        Assert.Contains("panels: ReviveUI", offer);
+        Assert.Contains("label ReviveUI/Cost: 500", offer);
+        Assert.Contains("revive offer: 9.9 s left", offer);
+        Assert.Contains("revive offer: 5.9 s left", Do("wait 4", "show"));
+        string paid = Do("click Revive", "show");
+        Assert.Contains("state: Pause\npanels: PlayingUI", paid);
+        Assert.Contains("sprite CountNum: num3", paid);
+        Assert.Contains("total coins 900", paid);
+        string running = Do("wait 3.1", "show");
+        Assert.Contains("state: Running", running);
+        Assert.Contains("power-ups: invincibility 4.9 s", running);
+        Die();
+        string poor = Do("click Revive", "show");
+        Assert.Contains("panels: ReviveUI", poor);
+        Assert.Contains("label ReviveUI/Cost: 1000", poor);
+        Assert.Contains("label ReviveUI/Tip: Not Enough Coin!", poor);
+        Assert.Contains("total coins 900", poor);
+        Assert.Contains("panels: AccountUI", Do("wait 10", "show"));
     }
 }

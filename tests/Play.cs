@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -22,9 +23,101 @@ public abstract class Play : IDisposable
         host = new Host();
     }
 
+    protected void Launch(params object[] saved)
+    {
+        PlayerPrefs.SetFile(prefs);
+        for (int i = 0; i < saved.Length; i += 2)
+            if (saved[i + 1] is float)
+                PlayerPrefs.SetFloat((string)saved[i], (float)saved[i + 1]);
+            else
+                PlayerPrefs.SetInt((string)saved[i], (int)saved[i + 1]);
+        Launch();
+    }
+
     protected string Do(params string[] lines)
     {
         return string.Join("\n", lines.Select(host.Execute));
+    }
+
+    protected string Sky()
+    {
+        return Do("wait 4.5", "click OnPlay", "wait 1.5", "click ChoosePlayerPlay", "wait 2.1", "show");
+    }
+
+    protected string Die()
+    {
+        PlayerCtrl.self.SetDie();
+        return Do("wait 2.1", "show");
+    }
+
+    protected string Ground()
+    {
+        Sky();
+        PlayerCtrl.self.IsPassCloud = true;
+        Die();
+        return Do("wait 10", "click Restart", "show");
+    }
+
+    static readonly string[] gesture = { "", "swipe right", "swipe left", "swipe right", "swipe up", "swipe down" };
+    static readonly string[] answer = { "", "swipe up", "swipe down", "swipe left", "swipe right", "tilt -1" };
+    MapNode seen;
+
+    protected void Run(float seconds, bool turn = true, bool leap = true)
+    {
+        for (int i = 0; i < seconds * 10 && GameMaster.gameState != GameState.GameOver; i++)
+        {
+            if (GameMaster.gameState == GameState.Guide)
+            {
+                Do(answer[GuideUI.self.guideId], "wait 0.1", "tilt 0");
+                continue;
+            }
+            MapNode n = MapManager.self.GetCurMap().GetComponent<MapNode>();
+            int t = (int)n.turnType;
+            if (n != seen && t < gesture.Length && (t > 3 ? leap : t == 0 || turn))
+                Do(gesture[t]);
+            seen = n;
+            bool turned = n.MidPoint != null && Vector3.Dot(Hero.forward, n.transform.right) < 0.7f;
+            Vector3 line = (turned ? n.MidPoint : n.StartPoint).position;
+            float side = Vector3.Dot(Hero.position - line, Hero.right);
+            float aim = n.turnType == TurnMode.LeftHalf ? -4f : n.turnType == TurnMode.RightHalf ? 4f : 0f;
+            ObstacleManager om = n.GetComponentInChildren<ObstacleManager>();
+            if (om != null && Vector3.Distance(om.obstacle.transform.position, om.hidePos.position) > 1f)
+            {
+                float o = Vector3.Dot(om.obstacle.transform.position - line, Hero.right);
+                if (Mathf.Abs(o - aim) < 4f)
+                    aim = o < 0f ? o + 6f : o - 6f;
+            }
+            Do("tilt " + Mathf.Clamp((aim - side) / 25f, -0.2f, 0.2f).ToString(CultureInfo.InvariantCulture), "wait 0.1");
+        }
+        Do("tilt 0");
+    }
+
+    protected static GameObject Drop(GameObject prefab, float ahead)
+    {
+        return (GameObject)UnityEngine.Object.Instantiate(prefab, Hero.position + Hero.forward * ahead + Vector3.up, Hero.rotation);
+    }
+
+    protected static object Field(object o, string name, object value = null)
+    {
+        System.Reflection.FieldInfo f = (o as Type ?? o.GetType()).GetField(name, (System.Reflection.BindingFlags)60);
+        if (value != null)
+            f.SetValue(o, value);
+        return f.GetValue(o);
+    }
+
+    protected static Transform Hero
+    {
+        get { return PlayerCtrl.self.transform; }
+    }
+
+    protected static string Line(string screen, string start)
+    {
+        return screen.Split('\n').FirstOrDefault(l => l.StartsWith(start));
+    }
+
+    protected static float Alpha(string panel, string widget)
+    {
+        return Scene.Widgets.Find(w => w.name == widget && w.transform.parent.name == panel).alpha;
     }
 
     public void Dispose()
