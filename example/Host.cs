@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -82,7 +83,7 @@ public class Host
             return "no button " + name;
         Button on = named.Find(b => b.Go.activeInHierarchy);
         if (on == null)
-            return "can't click " + name + ": " + Path(named[0].Go.transform.parent) + " is not showing";
+            return "can't click " + name + ": " + string.Join(", ", named.ConvertAll(b => Path(b.Go.transform.parent))) + " not showing";
         foreach (KeyValuePair<GameObject, string> h in on.Handlers)
             h.Key.SendMessage(h.Value);
         Frames(1);
@@ -169,28 +170,30 @@ public class Host
             s.Append("\npower-ups: " + (on.Count > 0 ? string.Join(", ", on) : "none"));
         }
         PlayerCtrl pc = PlayerCtrl.self;
-        if (pc != null && pc.gameObject.activeInHierarchy && MapManager.self.GetCurMap() != null)
+        MapManager mm = MapManager.self;
+        if (pc != null && pc.gameObject.activeInHierarchy && mm.GetCurMap() != null)
         {
             Transform t = pc.transform;
+            string look = !pc.normal.activeInHierarchy ? ", ragdoll" : pc.normal.GetComponentInChildren<SkinnedMeshRenderer>().enabled ? "" : ", hidden";
             s.Append("\nplayer: at " + V(t.position) + " heading " + F(t.eulerAngles.y) + ", mode " + pc.CurMapMode + ", status " + d.status
-                + ", playing " + Clip(pc.normal));
-            MapManager mm = MapManager.self;
-            if (mm != null && mm.GetCurMap() != null)
-                s.Append(", theme " + mm.GetCurMapTheme() + ", on " + mm.GetCurMap().name);
+                + ", playing " + Clip(pc.normal) + look + ", theme " + mm.GetCurMapTheme() + ", on " + mm.GetCurMap().name);
         }
         CameraFollow cf = CameraFollow.self;
         if (cf != null && GameMaster.gameState != GameState.GameStart)
         {
             Skybox sky = cf.GetComponent<Skybox>();
             Vector3 e = cf.transform.eulerAngles;
-            s.Append("\ncamera: at " + V(cf.transform.position) + " pitch " + F(e.x) + " yaw " + F(e.y) + ", attribute " + cf.curSceneId + ", far " + F(cf.camera.farClipPlane)
+            object cur = typeof(CameraFollow).GetField("curAttribute", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cf);
+            s.Append("\ncamera: at " + V(cf.transform.position) + " pitch " + F(e.x) + " yaw " + F(e.y) + ", attribute "
+                + Array.IndexOf(cf.attributes, cur) + ", far " + F(cf.camera.farClipPlane)
                 + ", fog to " + F(RenderSettings.fogEndDistance) + ", skybox " + (sky.material != null ? sky.material.name : "none")
                 + (CameraFollow.isShake || (d != null && d.isShakeCamera()) ? ", shaking" : "") + (cf.screenFlash.activeInHierarchy ? ", flash" : ""));
         }
         MainUI mu = MainUI.self;
         if (mu != null && Scene.BackGround.activeInHierarchy)
             s.Append("\nmenu: hero " + (mu.selectedId == 2 ? "woman" : "man") + " (" + Clip(mu.PlayerMan) + ", " + Clip(mu.PlayerWomen) + ")"
-                + ", highlighted " + (Lit(mu.PlayerWomen) ? Lit(mu.PlayerMan) ? "both" : "woman" : Lit(mu.PlayerMan) ? "man" : "none") + ", arrow at " + V(mu.arrow.transform.localPosition)
+                + ", highlighted " + (Lit(mu.PlayerWomen) ? Lit(mu.PlayerMan) ? "both" : "woman" : Lit(mu.PlayerMan) ? "man" : "none")
+                + ", arrow at " + V(mu.arrow.transform.localPosition)
                 + ", woman " + (d.isWomenActive ? "unlocked" : "locked"));
         if (PlayerData.self != null && SoundManager.self != null)
         {

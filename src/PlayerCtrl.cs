@@ -1102,6 +1102,7 @@ public class PlayerCtrl : MonoBehaviour
         {
             windParticle.SetActiveRecursively(true);
             CameraFollow.self.startFall();
+            CameraFollow.self.setFallTarget(transform);
         }
         else 
         if (mode == MapMode.Coast)

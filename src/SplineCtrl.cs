@@ -21,6 +21,10 @@ public class SplineCtrl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	}
+
+	void OnEnable () {
+		lastPostion = transform.localPosition;
+	}
 	
 	// Update is called once per frame
 	void Update () {

@@ -228,4 +228,41 @@ public class JobTests : Play
         Assert.Contains("total coins 900", poor);
         Assert.Contains("panels: AccountUI", Do("wait 10", "show"));
     }
+
+    [Fact]
+    public void SkyStart_JumpOutFallSteerParachuteHazardAndCloud()
+    {
+        Launch("TotalCoin", 500, "isRunGuide", 0);
+        string jump = Do("wait 4.5", "click OnPlay", "wait 1.5", "click ChoosePlayerPlay", "wait 1.9", "show");
+        Assert.Contains("state: GameStart\npanels: BackGround\n", jump);
+        Assert.Contains("hero man (JumpOutPlane", jump);
+        Assert.Contains("closeBannerAd", jump);
+        string sky = Do("wait 0.2", "show");
+        Assert.Contains("state: Running\npanels: PlayingUI", sky);
+        Assert.Contains("mode Fall", sky);
+        Assert.Contains("theme 1, on Map_1_1", sky);
+        Assert.Contains("music: on, volume 1.0, playing", sky);
+        Vector3 top = Hero.position;
+        int distance = DataManager.self.Distance, score = DataManager.self.Score;
+        Assert.Contains("GuideUI (gesture SwapPhone)", Do("wait 2", "show"));
+        Assert.True(Hero.position.y < top.y - 30 && DataManager.self.Distance > distance && DataManager.self.Score > score);
+        Do("tilt 0.5", "wait 0.5", "tilt 0");
+        Assert.True(Mathf.Abs(Hero.position.z - top.z) > 3);
+        Prop hazard = MapManager.self.GetCurMap().GetComponentsInChildren<Prop>().First(p => p.type == PropType.Parachute);
+        hazard.isParachuteActive = true;
+        hazard.transform.localScale = Vector3.one * 0.25f;
+        hazard.transform.position = Hero.position + Vector3.down * 8;
+        Assert.Contains("state: GameOver", Do("wait 0.6", "show"));
+        Do("wait 2", "click Revive", "wait 3.1", "tilt 0.5", "wait 0.3", "tilt 0");
+        for (int i = 0; i < 600 && !PlayerCtrl.self.IsPassCloud; i++)
+            Do("wait 0.1");
+        Assert.Contains("shielded", Do("show"));
+        Assert.True(PlayerCtrl.self.parachute.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("isFlyGuide", 1));
+        for (int i = 0; i < 100 && MapManager.self.GetCurMapTheme() != 5; i++)
+            Run(0.1f);
+        Assert.Contains("mode Normal", Do("show"));
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+        Assert.Contains("theme 5, on Map_5_1", Die() + Do("wait 10", "click Restart", "show"));
+    }
 }

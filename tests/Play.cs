@@ -18,6 +18,14 @@ public abstract class Play : IDisposable
 
     protected void Launch()
     {
+        Field(typeof(CreateCoins), "offsetCount", 1);
+        Field(typeof(CreateCoins), "offSetId", 0);
+        Field(typeof(CreateProps), "timer", 0f);
+        Field(typeof(EnemyFishManager), "attackTime", 0f);
+        Field(typeof(CameraFollow), "startShakeTime", 0f);
+        Field(typeof(CameraFollow), "shakeTime", 2f);
+        AssetManager.createIndex = 0;
+        PlayerCtrl.reviveCount = 0;
         PlayerPrefs.SetFile(prefs);
         Scene.Build();
         host = new Host();
@@ -60,7 +68,7 @@ public abstract class Play : IDisposable
 
     static readonly string[] gesture = { "", "swipe right", "swipe left", "swipe right", "swipe up", "swipe down" };
     static readonly string[] answer = { "", "swipe up", "swipe down", "swipe left", "swipe right", "tilt -1" };
-    MapNode seen;
+    MapNode seen, swiped;
 
     protected void Run(float seconds, bool turn = true, bool leap = true)
     {
@@ -73,10 +81,14 @@ public abstract class Play : IDisposable
             }
             MapNode n = MapManager.self.GetCurMap().GetComponent<MapNode>();
             int t = (int)n.turnType;
-            if (n != seen && t < gesture.Length && (t > 3 ? leap : t == 0 || turn))
-                Do(gesture[t]);
-            seen = n;
             bool turned = n.MidPoint != null && Vector3.Dot(Hero.forward, n.transform.right) < 0.7f;
+            bool corner = t >= 1 && t <= 3, due = Vector3.Dot(Hero.position - n.StartPoint.position, n.transform.right) > 43f;
+            if (n != seen && !corner || corner && turn && !turned && due && n != swiped)
+            {
+                Do(t < gesture.Length && (leap || t < 4) ? gesture[t] : "");
+                swiped = n;
+            }
+            seen = n;
             Vector3 line = (turned ? n.MidPoint : n.StartPoint).position;
             float side = Vector3.Dot(Hero.position - line, Hero.right);
             float aim = n.turnType == TurnMode.LeftHalf ? -4f : n.turnType == TurnMode.RightHalf ? 4f : 0f;
