@@ -95,7 +95,7 @@ public static class Maps
             if (i == 9)
                 Trig("Skate", 12, 1, 0, 2, 2, 2).AddComponent<Prop>().type = PropType.Skate;
             if (i == 10)
-                Solid("Blocker", Obs, 2, -4.5f, 4, 4, 11).AddComponent<ObstacleCollider>();
+                Solid("Blocker", Obs, 2, -W / 4, 4, 4, W / 2).AddComponent<ObstacleCollider>();
         }
         Trans(5, 2, 3, 4, 6);
 
@@ -243,6 +243,7 @@ public static class Maps
         GameObject g = Tagged(Go("Ground", (x0 + x1) / 2, y - 1, 0), "Terrain");
         g.transform.localScale = V(x1 - x0, 2, sky ? 120 : W);
         g.AddComponent<MeshCollider>();
+        g.AddComponent<TerrainCollide>();
     }
 
     static Transform End(string name, float x, float y, float z, float yaw)

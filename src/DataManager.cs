@@ -194,9 +194,9 @@ public class DataManager : MonoBehaviour {
 			PlayerPrefs.SetFloat ("MaxDistance", MaxDistance);
 			PlayerPrefs.SetInt ("MaxCoin", MaxCoin);
 		} else {
-			PlayerPrefs.SetInt ("MaxScore", Score);
-			PlayerPrefs.SetFloat ("MaxDistance", Distance);
-			PlayerPrefs.SetInt ("MaxCoin", Coin);
+			PlayerPrefs.SetInt ("MaxScore", MaxScore = Score);
+			PlayerPrefs.SetFloat ("MaxDistance", MaxDistance = Distance);
+			PlayerPrefs.SetInt ("MaxCoin", MaxCoin = Coin);
 		}
 		LastScore = Score;
 		LastCoin = Coin;

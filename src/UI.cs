@@ -158,8 +158,8 @@ public class UI : MonoBehaviour
             PlayerCtrl ctrl = PlayerCtrl.getThis;
 			ctrl = data.Player.GetComponent<PlayerCtrl>();
             ctrl.enabled = true;
-            ctrl.Init();
             MapManager.self.InitMap(5);
+            ctrl.Init();
             CameraFollow.self.Init(5);
 
             EnemyFishManager.self.DestroyAttack();

@@ -265,4 +265,199 @@ public class JobTests : Play
         Assert.Equal(GameState.Running, GameMaster.gameState);
         Assert.Contains("theme 5, on Map_5_1", Die() + Do("wait 10", "click Restart", "show"));
     }
+
+    [Fact]
+    public void GroundRun_StartsOnTheme5AfterTheCloudAndChainsPieces()
+    {
+        Launch("isRunGuide", 0);
+        string start = Ground();
+        Assert.Contains("state: GameStart\npanels: PlayingUI", start);
+        Assert.Contains("playing Idle, theme 5, on Map_5_1", start);
+        Assert.True(CameraFollow.isStartAnim);
+        GameObject first = MapManager.self.GetCurMap();
+        string run = Do("wait 2.6", "show");
+        Assert.Contains("state: Running", run);
+        Assert.Contains("playing Run, theme 5", run);
+        Assert.Contains("music: on, volume 1.0, playing", run);
+        Run(12);
+        DataManager d = DataManager.self;
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+        Assert.True(d.Distance > 500 && d.Score > d.Distance && d.Coin > 0);
+        Assert.Contains("hud: score " + d.Score + ", distance " + d.Distance + ", coins " + d.Coin, Do("show"));
+        Assert.False(first.activeSelf);
+        Assert.Equal(Vector3.one * 1000, first.transform.position);
+        GameObject end = MapManager.self.getEndMapAtScene();
+        Assert.NotEqual(MapManager.self.GetCurMap(), end);
+        Assert.True(Vector3.Dot(end.transform.position - Hero.position, Hero.forward) > 0);
+    }
+
+    [Fact]
+    public void Coins_LinesFromThePoolCountUpAndMagnetPulls()
+    {
+        Launch("isRunGuide", 0);
+        Ground();
+        Do("wait 2.6");
+        DataManager d = DataManager.self;
+        int total = d.TotalCoin;
+        Run(5);
+        Assert.True(d.Coin > 0);
+        Assert.Equal(total + d.Coin, d.TotalCoin);
+        Transform pool = AssetManager.self.transform;
+        Prop line = MapManager.self.getEndMapAtScene().GetComponentsInChildren<Prop>().First(p => p.type == PropType.Coin);
+        Assert.Contains(line.gameObject, (GameObject[])Field(AssetManager.self, "Coins"));
+        GameObject side = AssetManager.self.GetCoin();
+        side.transform.position = Hero.position + Hero.forward * 10 + Hero.right * 15;
+        GameObject far = AssetManager.self.GetCoin();
+        far.transform.position = Hero.position + Hero.forward * 10 + Hero.right * 25;
+        Do("wait 0.1");
+        Assert.True(side.activeSelf);
+        d.SetMagnet();
+        side.transform.position = Hero.position + Hero.forward * 10 + Hero.right * 15;
+        far.transform.position = Hero.position + Hero.forward * 10 + Hero.right * 25;
+        Do("wait 0.3");
+        Assert.False(side.activeSelf);
+        Assert.True(far.activeSelf);
+        Assert.Equal(pool, side.transform.parent);
+    }
+
+    [Fact]
+    public void WaterAndFish_SwimWavesEndAndClearThenSwimFlip()
+    {
+        Launch("isRunGuide", 0);
+        Ground();
+        MapManager.self.CurMapTheme = 3;
+        Field(MapManager.self, "mapCount", 100);
+        Do("wait 2.6");
+        DataManager d = DataManager.self;
+        d.SetInvisible();
+        d.TimeInvisible = 100;
+        for (int i = 0; i < 300 && PlayerCtrl.self.CurMapMode != MapMode.Swim; i++)
+            Run(0.1f);
+        Run(0.5f);
+        string swim = Do("show");
+        Assert.Contains("mode Swim", swim);
+        Assert.Contains("playing JumpWater, theme 3, on Map_3_T2", swim);
+        Assert.Contains("GuideUI (gesture SwapPhone)", swim);
+        GameObject[] fish = (GameObject[])Field(typeof(EnemyFishManager), "fishes");
+        Assert.Equal(15, fish.Count(f => f != null));
+        var waves = new System.Collections.Generic.List<float>();
+        for (int i = 0; i < 130; i++)
+        {
+            GameObject[] before = (GameObject[])fish.Clone();
+            Run(0.1f);
+            for (int k = 1; k < fish.Length; k++)
+                if (fish[k] != before[k])
+                {
+                    Animation a = before[k].GetComponent<EnemyFish>().aniObj.animation;
+                    Assert.True(a.IsPlaying("attack") || a.IsPlaying("jump"));
+                    waves.Add(Time.time);
+                }
+        }
+        Assert.True(waves.Count >= 3);
+        Assert.InRange(waves[1] - waves[0], 3.3f, 3.7f);
+        Assert.InRange(waves[2] - waves[1], 2.8f, 3.2f);
+        for (int i = 0; i < 600 && EnemyFishManager.self.active; i++)
+            Run(0.1f);
+        Assert.False(d.isFishGuide);
+        Assert.Equal(0, PlayerPrefs.GetInt("isFishGuide", 1));
+        string flip = Do("wait 1", "show");
+        Assert.True(fish.All(f => f == null));
+        Assert.Contains("mode SwimFlip", flip);
+        Assert.Contains("shaking", flip);
+    }
+
+    [Fact]
+    public void Theme4Pieces_UxObstaclesOnTheSplineThenHorizontalMode()
+    {
+        Launch("isRunGuide", 0);
+        Ground();
+        Field(MapManager.self, "mapCount", 100);
+        Do("wait 2.6");
+        DataManager d = DataManager.self;
+        d.SetInvisible();
+        d.TimeInvisible = 100;
+        for (int i = 0; i < 300 && MapManager.self.GetCurMapTheme() != 4; i++)
+            Run(0.1f);
+        Run(1.2f);
+        GameObject piece = MapManager.self.GetCurMap();
+        UXObstacleManager ux = piece.GetComponentInChildren<UXObstacleManager>();
+        Transform block = ux.transform.Cast<Transform>().First(t => t.GetComponent<Obstacle>() != null);
+        Assert.Equal(ux.obstacleSpline.getPoint(0.5f), block.position);
+        Field(MapManager.self, "subCount", 14);
+        for (int i = 0; i < 300 && PlayerCtrl.self.CurMapMode != MapMode.Horizontal; i++)
+            Run(0.1f);
+        Assert.Contains("mode Horizontal", Do("show"));
+        float side = Vector3.Dot(Hero.position, Hero.right);
+        string guide = "";
+        for (int i = 0; i < 60 && !guide.Contains("state: Guide"); i++)
+            guide = Do("tilt 0.5", "wait 0.1", "show");
+        Assert.Equal(side, Vector3.Dot(Hero.position, Hero.right), 2);
+        Assert.Contains("GuideUI (gesture Up)", guide);
+        for (int i = 0; i < 60 && d.isHorizontalGuide; i++)
+            Run(0.2f);
+        Assert.Equal(0, PlayerPrefs.GetInt("isHorizontalGuide", 1));
+    }
+
+    [Fact]
+    public void Camera_FlashFallLookAndThemeAttributesBlend()
+    {
+        Launch("isRunGuide", 0);
+        Assert.Contains(", flash", Sky());
+        string fall = Do("wait 1.5", "show");
+        Assert.Contains("attribute 1, far 300.0, fog to 180.0, skybox Skybox1", fall);
+        Assert.DoesNotContain("flash", fall);
+        Transform cam = CameraFollow.self.transform;
+        Assert.True(Vector3.Dot(cam.forward, Vector3.down) > 0.7f);
+        PlayerCtrl.self.IsPassCloud = true;
+        Die();
+        Do("wait 10", "click Restart");
+        Assert.InRange(cam.camera.farClipPlane, 200.5f, 299.5f);
+        Field(MapManager.self, "mapCount", 100);
+        Assert.Contains("attribute 5, far 200.0, fog to 120.0, skybox Skybox5", Do("wait 2.6", "show"));
+        Run(3);
+        Vector3 back = cam.position - Hero.position;
+        Assert.Equal(-8f, Vector3.Dot(back, Hero.forward), 1);
+        Assert.InRange(back.y, 3.9f, 4.3f);
+        for (int i = 0; i < 300 && MapManager.self.GetCurMap().name != "Map_5_T4"; i++)
+            Run(0.1f);
+        Run(1);
+        Assert.Contains("far 180.0, fog to 108.0, skybox Skybox4", Do("show"));
+    }
+
+    [Fact]
+    public void Scenery_HelicopterStartMotionTexturesEffectsAndDrops()
+    {
+        Launch("isRunGuide", 0);
+        Transform heli = Scene.BackGround.transform.Find("Helicopter");
+        Material blade = heli.Find("Propeller").renderer.material;
+        Do("wait 1");
+        Assert.True(heli.animation.IsPlaying("idle"));
+        Do("wait 1.5");
+        Assert.True(heli.animation.IsPlaying("idle0"));
+        Vector2 turning = blade.mainTextureOffset;
+        Do("wait 0.02");
+        Assert.NotEqual(turning, blade.mainTextureOffset);
+        Ground();
+        Transform start = MapManager.self.GetCurMap().transform, cam = start.Find("StartCamera"), map = PlayerCtrl.self.maps[0].transform;
+        Assert.True(cam.animation.IsPlaying("start"));
+        Assert.Equal(Vector3.one, map.localScale);
+        Do("wait 1.6");
+        Assert.True(cam.animation.IsPlaying("move"));
+        Assert.Equal(Vector3.zero, map.localScale);
+        Material river = start.Find("River").renderer.material;
+        float flow = river.mainTextureOffset.x;
+        Do("wait 2");
+        Assert.False(cam.gameObject.activeSelf);
+        Assert.True(river.mainTextureOffset.x > flow);
+        Transform zone = null;
+        for (int i = 0; i < 600 && zone == null; i++)
+        {
+            Run(0.1f);
+            zone = MapManager.self.GetCurMap().transform.Find("DropZone");
+        }
+        Run(0.2f);
+        Assert.Equal(1, zone.childCount);
+        Assert.False(zone.parent.Find("Dust").gameObject.activeSelf);
+        Assert.True(zone.parent.Find("Crane").animation.IsPlaying("Take 001"));
+    }
 }

@@ -248,4 +248,15 @@ public class RuleTests : Play
         Assert.False(d.isRunGuide || d.isFishGuide || d.isFlyGuide);
         Assert.True(d.isHorizontalGuide);
     }
+
+    [Fact]
+    public void BestValuesOfAFirstRunAreItsOwn()
+    {
+        Sky();
+        Do("wait 1");
+        Die();
+        string result = Do("wait 10", "show");
+        Assert.Contains("AccountUI/BestScore: " + DataManager.self.Score, result);
+        Assert.Contains("AccountUI/BestDistance: " + DataManager.self.Distance, result);
+    }
 }
