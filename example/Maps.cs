@@ -243,7 +243,6 @@ public static class Maps
         GameObject g = Tagged(Go("Ground", (x0 + x1) / 2, y - 1, 0), "Terrain");
         g.transform.localScale = V(x1 - x0, 2, sky ? 120 : W);
         g.AddComponent<MeshCollider>();
-        g.AddComponent<TerrainCollide>();
     }
 
     static Transform End(string name, float x, float y, float z, float yaw)
@@ -434,7 +433,7 @@ public static class Maps
         }
     }
 
-    // The ground start: the camera's opening move, a river, a windmill and a car circling beside the way.
+    // The ground start: the camera's opening move, a river with its bank, a windmill and a car circling beside the way.
     static void GroundStart()
     {
         GameObject cam = Go("StartCamera", -15, 6, 0);
@@ -445,6 +444,7 @@ public static class Maps
         sm.cameraCotainer = cam;
         sm.camera = c;
         Show(Go("River", 50, -0.5f, -18)).AddComponent<TextureMove>();
+        Tagged(Solid("Bank", 50, -1, -24, 60, 2, 8), "Terrain").AddComponent<TerrainCollide>();
         Show(Go("Windmill", 70, 10, 25)).AddComponent<propeller>();
         GameObject path = Go("CarPath", 0, 0, 0);
         SplineController sc = path.AddComponent<SplineController>();
