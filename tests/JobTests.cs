@@ -460,4 +460,169 @@ public class JobTests : Play
         Assert.False(zone.parent.Find("Dust").gameObject.activeSelf);
         Assert.True(zone.parent.Find("Crane").animation.IsPlaying("Take 001"));
     }
+
+    [Fact]
+    public void Tutorials_FlyAndRunGuidesRespondAndEndForGood()
+    {
+        Assert.DoesNotContain("GuideUI", Sky());
+        Assert.Contains("GuideUI (gesture SwapPhone)", Do("wait 2", "show"));
+        Assert.Contains("GuideUI (gesture SwapPhone)", Do("tilt 0.5", "wait 0.5", "tilt 0", "wait 1.4", "show"));
+        Assert.DoesNotContain("GuideUI", Do("wait 0.2", "show"));
+        PlayerCtrl.self.IsPassCloud = true;
+        Die();
+        Do("wait 10", "click Restart", "wait 2.6");
+        string shown = "";
+        for (int i = 0; i < 40 && !shown.Contains("GuideUI (gesture Right)"); i++)
+            shown = Do("wait 0.2", "show");
+        Assert.Contains("state: Running", shown);
+        for (int i = 0; i < 100 && GameMaster.gameState == GameState.Running; i++)
+            Do("wait 0.1");
+        string guide = Do("wait 2.1", "show");
+        Assert.Contains("state: Guide", guide);
+        Assert.Contains("GuideUI (gesture Right)", guide);
+        Assert.Contains("state: Guide", Do("swipe left", "wait 0.5", "show"));
+        float heading = Hero.eulerAngles.y;
+        Do("swipe right");
+        for (int i = 0; i < 30 && Mathf.Abs(Mathf.DeltaAngle(heading, Hero.eulerAngles.y)) < 1; i++)
+            Do("wait 0.1");
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+        Assert.Equal(90f, Mathf.DeltaAngle(heading, Hero.eulerAngles.y), 1);
+        for (int i = 0; i < 30 && DataManager.self.isRunGuide; i++)
+            Run(1);
+        Assert.False(DataManager.self.isRunGuide);
+        Launch();
+        Assert.False(DataManager.self.isRunGuide);
+        Assert.DoesNotContain("GuideUI", Sky() + Do("wait 2.5", "show"));
+    }
+
+    [Fact]
+    public void ObstaclesAndDeath_PlacedOnEntryLivesHazardsAndDeathSaves()
+    {
+        Launch("isRunGuide", 0);
+        Ground();
+        Do("wait 2.6");
+        DataManager d = DataManager.self;
+        Drop(d.UXObstacles[0], 5);
+        Assert.Contains("lives 1", Do("wait 0.4", "show"));
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+        ObstacleManager om = null;
+        for (int i = 0; i < 900 && om == null; i++)
+        {
+            Field(MapManager.self, "mapCount", 1);
+            Run(0.1f);
+            om = MapManager.self.getEndMapAtScene().GetComponentInChildren<ObstacleManager>();
+        }
+        Assert.True(Vector3.Distance(om.hidePos.position, om.obstacle.transform.position) < 0.01f);
+        for (int i = 0; i < 100 && MapManager.self.GetCurMap().GetComponentInChildren<ObstacleManager>() != om; i++)
+            Run(0.1f);
+        Assert.Contains(om.VShowPos, t => Vector3.Distance(t.position, om.obstacle.transform.position) < 0.01f);
+        d.SetInvisible();
+        d.TimeInvisible = 1000;
+        var passed = new System.Collections.Generic.HashSet<string>();
+        for (int i = 0; i < 1000 && passed.Count < 2 && GameMaster.gameState == GameState.Running; i++)
+        {
+            Field(MapManager.self, "mapCount", 1);
+            MapNode n = MapManager.self.GetCurMap().GetComponent<MapNode>();
+            Run(0.1f, true, n.turnType != TurnMode.Jump);
+            foreach (Transform c in n.transform)
+                if ((c.name == "Barrier" || c.name == "Trap") && Vector3.Dot(Hero.position - c.position, n.transform.right) > 6)
+                    passed.Add(c.name);
+        }
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+        Assert.Equal(2, passed.Count);
+        d.TimeInvisible = 0.1f;
+        Run(30, true, false);
+        Assert.Equal(GameState.GameOver, GameMaster.gameState);
+        Assert.InRange(MapManager.self.GetCurMap().GetComponent<MapNode>().turnType, TurnMode.Jump, TurnMode.Down);
+        string dead = Do("show");
+        Assert.Contains("music: on, volume 1.0, not playing", dead);
+        Assert.Equal(d.Distance, PlayerPrefs.GetInt("LastDistance"));
+        Assert.DoesNotContain("ReviveUI", Do("wait 1.9", "show"));
+        Assert.Contains("panels: ReviveUI", Do("wait 0.2", "show"));
+    }
+
+    [Fact]
+    public void SwipeControls_TiltJumpSlideTurnAndCornerEnd()
+    {
+        Launch("TotalCoin", 500);
+        Ground();
+        Do("wait 2.6", "tilt 0.3", "wait 0.3", "tilt 0");
+        Assert.True(Vector3.Dot(Hero.position, Hero.right) > 2);
+        Assert.Contains("playing Jump", Do("swipe up", "wait 0.2", "show"));
+        float peak = 0;
+        Do("swipe up");
+        for (int i = 0; i < 50; i++)
+        {
+            Do("wait 0.02");
+            peak = Mathf.Max(peak, Hero.position.y);
+        }
+        Assert.InRange(peak, 2f, 3.2f);
+        Assert.Equal(0f, Hero.position.y, 1);
+        Assert.Contains("playing Slide", Do("swipe down", "wait 0.1", "show"));
+        Assert.True(PlayerCtrl.self.IsSlide());
+        Assert.Contains("playing Run", Do("wait 0.8", "show"));
+        Assert.False(PlayerCtrl.self.IsSlide());
+        MapNode corner = null;
+        for (int i = 0; i < 300 && corner == null; i++)
+        {
+            Run(0.1f);
+            MapNode n = MapManager.self.GetCurMap().GetComponent<MapNode>();
+            if (n.turnType == TurnMode.TRoad)
+                corner = n;
+        }
+        float heading = Hero.eulerAngles.y;
+        for (int i = 0; i < 30 && MapManager.self.GetCurMap() == corner.gameObject; i++)
+            Run(0.1f);
+        Assert.Equal(90f, Mathf.DeltaAngle(heading, Hero.eulerAngles.y), 1);
+        Assert.Contains((GameObject[])Field(MapManager.self, "SceneMaps"), p => p.GetComponent<MapNode>().StartPoint.position == corner.EndPoint2.position);
+        GameObject bend = MapManager.self.GetCurMap();
+        for (int i = 0; i < 600 && bend.GetComponent<MapNode>().MidPoint == null; i++)
+        {
+            Run(0.1f);
+            bend = MapManager.self.GetCurMap();
+        }
+        for (int i = 0; i < 30 && GameMaster.gameState == GameState.Running; i++)
+            Run(0.1f, false);
+        Assert.Equal(GameState.GameOver, GameMaster.gameState);
+        Assert.Equal(bend, MapManager.self.GetCurMap());
+        Do("swipe up", "wait 2", "click Revive", "wait 3.2");
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+        Assert.Equal(0f, Hero.position.y, 1);
+    }
+
+    [Fact]
+    public void PowerUps_PickupsByLevelBoostShieldAndSkateTakesAHit()
+    {
+        Launch("isRunGuide", 0, "LevelMagnet", 1, "LevelAccel", 2, "LevelInvisible", 3);
+        Ground();
+        Do("wait 2.6");
+        DataManager d = DataManager.self;
+        Drop(d.props[0], 5);
+        Assert.Contains("power-ups: magnet 11.", Do("wait 0.4", "show"));
+        Drop(d.props[1], 5);
+        string boost = Do("wait 0.4", "show");
+        Assert.Contains(", boost 7.", boost);
+        Assert.Contains("shaking", boost);
+        Drop(d.UXObstacles[0], 5);
+        Assert.Contains("lives 2", Do("wait 0.4", "show"));
+        d.TimeAccel = 3;
+        string blink = Do("wait 0.1", "show");
+        Assert.DoesNotContain("shaking", blink);
+        Assert.Contains(", hidden", blink);
+        d.TimeAccel = 0.1f;
+        Drop(d.props[2], 5);
+        string shield = Line(Do("wait 0.4", "show"), "power-ups:");
+        Assert.Contains(", invincibility 7.", shield);
+        Assert.DoesNotContain("boost", shield);
+        Drop(d.UXObstacles[0], 5);
+        Assert.Contains("lives 2", Do("wait 0.4", "show"));
+        d.TimeInvisible = 0.1f;
+        Drop(AssetManager.self.PropSkate, 5);
+        Assert.Contains("skate", Line(Do("wait 0.4", "show"), "power-ups:"));
+        Drop(d.UXObstacles[0], 5);
+        string hit = Do("wait 0.4", "show");
+        Assert.Contains("lives 2", hit);
+        Assert.DoesNotContain("skate", Line(hit, "power-ups:"));
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+    }
 }
