@@ -111,7 +111,8 @@ public abstract class Play : IDisposable
 
     protected static object Field(object o, string name, object value = null)
     {
-        System.Reflection.FieldInfo f = (o as Type ?? o.GetType()).GetField(name, (System.Reflection.BindingFlags)60);
+        System.Reflection.FieldInfo f = (o as Type ?? o.GetType()).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static
+            | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
         if (value != null)
             f.SetValue(o, value);
         return f.GetValue(o);
