@@ -1239,6 +1239,7 @@ public class PlayerCtrl : MonoBehaviour
     {
         GameMaster.SetState(GameState.Running);
         m_playerState = PlayerState.normal;
+        data.Life = 2;
         modelControl.DisableRagdoll();
         modelControl.setRevivePose();
         MapManager.self.EnableMapCollider();

@@ -27,6 +27,7 @@ public class Prop : MonoBehaviour {
 
     void OnEnable()
     {
+        data = DataManager.self;
         if (type == PropType.Coin&&data!=null)
         {
             coinId = 0;
@@ -146,13 +147,15 @@ public class Prop : MonoBehaviour {
 		
         if(type == PropType.Coin)
         {
-            data.Coin += data.ValueCoin;
-            data.Score += data.ValueCoin;
+            data.Coin += data.ValueCoin + coinId;
+            data.TotalCoin += data.ValueCoin + coinId;
+            data.Score += data.ValueCoin + coinId;
             name = "coin";
         }
         else if (type == PropType.Treasure)
         {
             data.Coin += data.ValueTreasure;
+            data.TotalCoin += data.ValueTreasure;
             data.Score += data.ValueTreasure;
         }
         AssetManager.self.PutbackCoin(this.gameObject);

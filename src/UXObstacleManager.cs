@@ -27,6 +27,12 @@ public class UXObstacleManager : MonoBehaviour {
 		StartCoroutine(createObstacles());
 	}
 
+	void OnDisable()
+	{
+		foreach (GameObject o in obstacles)
+			Destroy(o);
+	}
+
 	IEnumerator createObstacles()
 	{
 		yield return new WaitForSeconds(1);

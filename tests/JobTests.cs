@@ -294,9 +294,12 @@ public class JobTests : Play
     [Fact]
     public void Coins_LinesFromThePoolCountUpAndMagnetPulls()
     {
-        Launch("isRunGuide", 0);
-        Ground();
-        Do("wait 2.6");
+        Launch("isRunGuide", 0, "LevelTreasure", 5);
+        Sky();
+        PlayerCtrl.self.IsPassCloud = true;
+        Die();
+        Field(typeof(CreateCoins), "offSetId", 1);
+        Do("wait 10", "click Restart", "wait 2.6");
         DataManager d = DataManager.self;
         int total = d.TotalCoin;
         Run(5);
@@ -305,6 +308,7 @@ public class JobTests : Play
         Transform pool = AssetManager.self.transform;
         Prop line = MapManager.self.getEndMapAtScene().GetComponentsInChildren<Prop>().First(p => p.type == PropType.Coin);
         Assert.Contains(line.gameObject, (GameObject[])Field(AssetManager.self, "Coins"));
+        Assert.Equal(0.19f, line.transform.localScale.x, 3);
         GameObject side = AssetManager.self.GetCoin();
         side.transform.position = Hero.position + Hero.forward * 10 + Hero.right * 15;
         GameObject far = AssetManager.self.GetCoin();
@@ -318,6 +322,7 @@ public class JobTests : Play
         Assert.False(side.activeSelf);
         Assert.True(far.activeSelf);
         Assert.Equal(pool, side.transform.parent);
+        Assert.Equal(total + d.Coin, d.TotalCoin);
     }
 
     [Fact]
@@ -383,6 +388,10 @@ public class JobTests : Play
         UXObstacleManager ux = piece.GetComponentInChildren<UXObstacleManager>();
         Transform block = ux.transform.Cast<Transform>().First(t => t.GetComponent<Obstacle>() != null);
         Assert.Equal(ux.obstacleSpline.getPoint(0.5f), block.position);
+        piece.SetActive(false);
+        piece.SetActive(true);
+        Do("wait 1.1");
+        Assert.Single(ux.transform.Cast<Transform>(), t => t.GetComponent<Obstacle>() != null);
         Field(MapManager.self, "subCount", 14);
         for (int i = 0; i < 300 && PlayerCtrl.self.CurMapMode != MapMode.Horizontal; i++)
             Run(0.1f);
@@ -498,10 +507,17 @@ public class JobTests : Play
     [Fact]
     public void ObstaclesAndDeath_PlacedOnEntryLivesHazardsAndDeathSaves()
     {
-        Launch("isRunGuide", 0);
+        Launch("isRunGuide", 0, "TotalCoin", 500);
         Ground();
         Do("wait 2.6");
         DataManager d = DataManager.self;
+        Drop(d.UXObstacles[0], 5);
+        Assert.Contains("lives 1", Do("wait 0.4", "show"));
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+        Drop(d.UXObstacles[0], 5);
+        Assert.Contains("state: GameOver", Do("wait 0.4", "show"));
+        Do("wait 2", "click Revive", "wait 3.1");
+        d.TimeInvisible = 0.05f;
         Drop(d.UXObstacles[0], 5);
         Assert.Contains("lives 1", Do("wait 0.4", "show"));
         Assert.Equal(GameState.Running, GameMaster.gameState);
