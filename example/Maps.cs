@@ -1,7 +1,8 @@
 // Builds the map pieces of every theme as prefabs from blank placeholders: empty objects and boxes.
-// A ground piece runs along its local +x from StartPoint, its floor top at y 0 and 20 wide; a corner
-// sits 10 before the piece's end with a wall past it and its exits toward +z (left) and -z (right).
-// A sky piece falls 80 along -y; its triggers are wide plates, so a steered hero still meets them.
+// A ground piece runs along its local +x from StartPoint, its floor top at y 0 and 20 wide between side
+// walls; a corner sits 10 before the piece's end with a wall past it and its exits toward +z (left) and
+// -z (right), where the side walls open. A sky piece falls 80 along -y between walls 20 apart; its
+// triggers are wide plates, so a steered hero still meets them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -245,6 +246,19 @@ public static class Maps
         g.AddComponent<MeshCollider>();
     }
 
+    // A non-trigger side wall, 12 high from under the floor.
+    static void Wall(float x, float z, float sx, float sz)
+    {
+        Solid("SideWall", x, 4, z, sx, 12, sz);
+    }
+
+    // The catcher below a piece: a solid tagged Player, on which the player's DeadCollider ends the run
+    // whatever power-up is on.
+    static void DeadZone(float x, float y, float sx, float sz)
+    {
+        Tagged(Solid("DeadZone", x, y, 0, sx, 4, sz), "Player");
+    }
+
     static Transform End(string name, float x, float y, float z, float yaw)
     {
         GameObject g = Tagged(Trig(name, x, y, z, 4, 8, W), "end");
@@ -274,6 +288,8 @@ public static class Maps
     {
         Piece(1, id == 0 ? "T5" : "" + id, id, id == 0 ? 5 : 0, TurnMode.Straight, MapMode.Fall);
         node.StartPoint.localEulerAngles = V(0, 0, 270);
+        for (int s = -1; s <= 1; s += 2)
+            Solid("SideWall", 0, -40, s * (W / 2 + 1), 120, 100, 2);
         if (id != 1)
             (node.SplineStart = Gate("SplineStart", 4, 4).transform).gameObject.AddComponent<SplineStart>();
         if (id == 0)
@@ -287,7 +303,7 @@ public static class Maps
             normal.SetActive(false);
             Gate("Landing", 62, 3).AddComponent<PlayerLanding>().changeSceneTrigger = normal;
             Floor(-60, 60, -70);
-            Tagged(Trig("DeadZone", 0, -110, 0, 400, 4, 400), "Dead");
+            DeadZone(0, -110, 400, 400);
             node.EndPoint = End("EndPoint", -1, -70, 0, 0);
             return;
         }
@@ -313,7 +329,11 @@ public static class Maps
     {
         Piece(theme, id, nid, next, turn, MapMode.Normal);
         bool start = theme == 5 && nid == 1;
-        Floor(start ? -20 : 0, hole > 0 ? hole : len, 0);
+        float x0 = start ? -20 : 0, c = len - 10, left = turn == TurnMode.Left || turn == TurnMode.TRoad ? c - 10 : len;
+        float right = turn == TurnMode.Right || turn == TurnMode.TRoad ? c - 10 : len;
+        Floor(x0, hole > 0 ? hole : len, 0);
+        Wall((x0 + left) / 2, W / 2 + 1, left - x0, 2);
+        Wall((x0 + right) / 2, -W / 2 - 1, right - x0, 2);
         if (hole > 0)
         {
             Tagged(Solid("Ground2", (hole + 10 + len) / 2, -1, 0, len - hole - 10, 2, W), "Terrain");
@@ -324,7 +344,7 @@ public static class Maps
             Tagged(Trig("Barrier", Obs, 0.6f, 0, 2, 1.2f, W), "Dead");
         if (turn == TurnMode.Down)
             Tagged(Trig("SlideBar", Obs, 2.9f, 0, 2, 3.4f, W), "DeadDown").AddComponent<SlideTrigger>();
-        Tagged(Trig("DeadZone", len / 2, -30, 0, len + 200, 4, W + 200), "Dead");
+        DeadZone(len / 2, -30, len + 400, W + 400);
         if (!start)
             (node.SplineStart = Trig("SplineStart", 1.1f, 3, 0, 2.2f, 8, W).transform).gameObject.AddComponent<SplineStart>();
         if (turn != TurnMode.Left && turn != TurnMode.Right && turn != TurnMode.TRoad)
@@ -332,9 +352,8 @@ public static class Maps
             node.EndPoint = End("EndPoint", len, 0, 0, 0);
             return;
         }
-        float c = len - 10;
         node.MidPoint = Go("MidPoint", c, 0, 0).transform;
-        Solid("Wall", len + 3, 4, 0, 6, 14, W + 4).AddComponent<DeadCollider>();
+        Solid("Wall", len + 3, 4, 0, 6, 14, W + 4);
         string box = turn == TurnMode.Left ? "turn_left" : turn == TurnMode.Right ? "turn_right" : "turn_both";
         node.TurnBox = Tagged(Trig(box, c - 2, 3, 0, 12, 6, W), "turn_box").transform;
         Tagged(Trig("before_turn", (c - 7) / 2, 3, 0, c - 9, 6, W), "turn_box");
@@ -353,6 +372,8 @@ public static class Maps
     {
         float s = id == 1 ? 1 : -1;
         Tagged(Solid("Branch" + id, c, -1, s * 15, W, 2, 10), "Terrain");
+        Wall(c - W / 2 - 1, s * 15, 2, 10);
+        Wall(c + W / 2 + 1, s * 15, 2, 10);
         Transform e = End("EndPoint" + id, c, 0, s * 20, id == 1 ? 270 : 90);
         if (first)
             node.EndPoint = e;

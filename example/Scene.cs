@@ -99,6 +99,7 @@ public static class Scene
         Player.AddComponent<Rigidbody>().useGravity = false;
         Player.AddComponent<AudioSource>();
         PlayerCtrl pc = Player.AddComponent<PlayerCtrl>();
+        Player.AddComponent<DeadCollider>();
         SplineCtrl sc = Player.AddComponent<SplineCtrl>();
         sc.data = dm;
         sc.mapMgr = mm;

@@ -246,8 +246,8 @@ public class JobTests : Play
         int distance = DataManager.self.Distance, score = DataManager.self.Score;
         Assert.Contains("GuideUI (gesture SwapPhone)", Do("wait 2", "show"));
         Assert.True(Hero.position.y < top.y - 30 && DataManager.self.Distance > distance && DataManager.self.Score > score);
-        Do("tilt 0.5", "wait 0.5", "tilt 0");
-        Assert.True(Mathf.Abs(Hero.position.z - top.z) > 3);
+        Do("tilt 0.5", "wait 1", "tilt 0");
+        Assert.InRange(Mathf.Abs(Hero.position.z - top.z), 3f, 9f);
         Prop hazard = MapManager.self.GetCurMap().GetComponentsInChildren<Prop>().First(p => p.type == PropType.Parachute);
         hazard.isParachuteActive = true;
         hazard.transform.localScale = Vector3.one * 0.25f;
@@ -603,6 +603,8 @@ public class JobTests : Play
         string boost = Do("wait 0.4", "show");
         Assert.Contains(", boost 7.", boost);
         Assert.Contains("shaking", boost);
+        Do("tilt 1", "wait 1", "tilt 0");
+        Assert.Equal(0f, Hero.position.y, 1);
         Drop(d.UXObstacles[0], 5);
         Assert.Contains("lives 2", Do("wait 0.4", "show"));
         d.TimeAccel = 3;
@@ -624,5 +626,8 @@ public class JobTests : Play
         Assert.Contains("lives 2", hit);
         Assert.DoesNotContain("skate", Line(hit, "power-ups:"));
         Assert.Equal(GameState.Running, GameMaster.gameState);
+        d.SetInvisible();
+        Hero.position += Vector3.down * 5;
+        Assert.Contains("state: GameOver", Do("wait 3", "show"));
     }
 }
