@@ -70,7 +70,7 @@ public static class Maps
         Trans(4, 3, 5);
 
         TurnMode[] t5 = { TurnMode.Straight, TurnMode.Straight, TurnMode.Jump, TurnMode.Down, TurnMode.Left, TurnMode.Right,
-            TurnMode.Straight, TurnMode.TRoad, TurnMode.Jump, TurnMode.LeftHalf };
+            TurnMode.Straight, TurnMode.LeftHalf, TurnMode.Jump, TurnMode.TRoad };
         for (int i = 1; i <= t5.Length; i++)
         {
             Ground(5, i, t5[i - 1], i == 1 ? 100 : 60, i == 9 ? 35 : 0);
@@ -90,12 +90,9 @@ public static class Maps
                 Effect("Dust", 30).AddComponent<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
                 Gate("DropZone", 12, 3).AddComponent<CreateDynamicProp>().Props = new GameObject[] { dropProp };
             }
-            if (i == 8)
-                for (int s = -1; s <= 1; s += 2)
-                    Trig("EndGuide", 50, 3, s * 16, W, 8, 3).AddComponent<PlayerAction>().actionName = Action.EndRunGuide;
             if (i == 9)
                 Trig("Skate", 12, 1, 0, 2, 2, 2).AddComponent<Prop>().type = PropType.Skate;
-            if (i == 10)
+            if (i == 8)
                 Solid("Blocker", Obs, 2, -W / 4, 4, 4, W / 2).AddComponent<ObstacleCollider>();
         }
         Trans(5, 2, 3, 4, 6);
@@ -446,6 +443,8 @@ public static class Maps
             }
             if (theme == 2 || theme == 4)
                 Mode(MapMode.Normal, 20);
+            if (theme == 5)
+                Act(Action.EndRunGuide, 10);
             if (next == 2)
             {
                 Mode(MapMode.Swim, 20);

@@ -303,7 +303,7 @@ public class JobTests : Play
         Assert.True(d.Coin > 0);
         Assert.Equal(total + d.Coin, d.TotalCoin);
         Transform pool = AssetManager.self.transform;
-        Prop line = MapManager.self.getEndMapAtScene().GetComponentsInChildren<Prop>().First(p => p.type == PropType.Coin);
+        Prop line = ((GameObject[])Field(MapManager.self, "SceneMaps")).SelectMany(m => m.GetComponentsInChildren<Prop>()).First(p => p.type == PropType.Coin);
         Assert.Contains(line.gameObject, (GameObject[])Field(AssetManager.self, "Coins"));
         GameObject side = AssetManager.self.GetCoin();
         side.transform.position = Hero.position + Hero.forward * 10 + Hero.right * 15;
@@ -487,7 +487,16 @@ public class JobTests : Play
             Do("wait 0.1");
         Assert.Equal(GameState.Running, GameMaster.gameState);
         Assert.Equal(90f, Mathf.DeltaAngle(heading, Hero.eulerAngles.y), 1);
-        for (int i = 0; i < 30 && DataManager.self.isRunGuide; i++)
+        for (int i = 0; i < 300 && MapManager.self.GetCurMap().name != "Map_5_8"; i++)
+            Run(0.1f);
+        Assert.Contains("GuideUI (gesture SwapLeft)", Do("tilt 0.5", "wait 0.3", "tilt 0", "show"));
+        for (int i = 0; i < 50 && GameMaster.gameState == GameState.Running; i++)
+            Do("wait 0.1");
+        string left = Do("wait 2.1", "tilt 1", "wait 0.3", "tilt 0", "show");
+        Assert.Contains("state: Guide", left);
+        Assert.Contains("GuideUI (gesture SwapLeft)", left);
+        Assert.Contains("state: Running", Do("tilt -1", "wait 0.1", "tilt 0", "show"));
+        for (int i = 0; i < 60 && DataManager.self.isRunGuide; i++)
             Run(1);
         Assert.False(DataManager.self.isRunGuide);
         Launch();
@@ -544,7 +553,7 @@ public class JobTests : Play
     [Fact]
     public void SwipeControls_TiltJumpSlideTurnAndCornerEnd()
     {
-        Launch("TotalCoin", 500);
+        Launch("TotalCoin", 500, "isRunGuide", 0);
         Ground();
         Do("wait 2.6", "tilt 0.3", "wait 0.3", "tilt 0");
         Assert.True(Vector3.Dot(Hero.position, Hero.right) > 2);
