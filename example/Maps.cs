@@ -391,7 +391,7 @@ public static class Maps
 
     static void Water(int id)
     {
-        Ground(2, id, TurnMode.Straight, 60, 0);
+        Ground(2, id, TurnMode.Straight, id <= 2 ? 180 : 60, 0);
         node.mode = id == 4 ? MapMode.SwimFlip : MapMode.Swim;
         Show(Go("Water", 30, 8, 0)).AddComponent<ScrollUV>();
         if (id == 1)

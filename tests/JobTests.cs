@@ -341,7 +341,7 @@ public class JobTests : Play
         GameObject[] fish = (GameObject[])Field(typeof(EnemyFishManager), "fishes");
         Assert.Equal(15, fish.Count(f => f != null));
         var waves = new System.Collections.Generic.List<float>();
-        for (int i = 0; i < 130; i++)
+        for (int i = 0; i < 600 && EnemyFishManager.self.active; i++)
         {
             GameObject[] before = (GameObject[])fish.Clone();
             Run(0.1f);
@@ -353,11 +353,9 @@ public class JobTests : Play
                     waves.Add(Time.time);
                 }
         }
-        Assert.True(waves.Count >= 3);
+        Assert.True(waves.Distinct().Count() >= 15);
         Assert.InRange(waves[1] - waves[0], 3.3f, 3.7f);
         Assert.InRange(waves[2] - waves[1], 2.8f, 3.2f);
-        for (int i = 0; i < 600 && EnemyFishManager.self.active; i++)
-            Run(0.1f);
         Assert.False(d.isFishGuide);
         Assert.Equal(0, PlayerPrefs.GetInt("isFishGuide", 1));
         string flip = Do("wait 1", "show");
