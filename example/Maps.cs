@@ -173,9 +173,13 @@ public static class Maps
         return g;
     }
 
+    // The fish waves start from the InitEnemyFish gate, so it stands at the swimmer's height.
     static void Act(Action a, float d)
     {
-        Gate(a.ToString(), d, 3).AddComponent<PlayerAction>().actionName = a;
+        GameObject g = Gate(a.ToString(), d, 3);
+        g.AddComponent<PlayerAction>().actionName = a;
+        if (a == Action.InitEnemyFish)
+            g.transform.localPosition = V(d, 0, 0);
     }
 
     static GameObject Mode(MapMode m, float d)

@@ -321,7 +321,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void WaterAndFish_SwimWavesEndAndClearThenSwimFlip()
+    public void WaterAndFish_SwimWavesEndAndClearThenSwimFlipThenAFishInHisLaneKills()
     {
         Launch("isRunGuide", 0);
         Ground();
@@ -362,6 +362,17 @@ public class JobTests : Play
         Assert.True(fish.All(f => f == null));
         Assert.Contains("mode SwimFlip", flip);
         Assert.Contains("shaking", flip);
+        for (int i = 0; i < 600 && !EnemyFishManager.self.active; i++)
+            Run(0.1f);
+        Field(typeof(EnemyFishManager), "attackTime", -100f);
+        d.TimeInvisible = 0.1f;
+        Run(1);
+        Transform shark = ((GameObject[])Field(typeof(EnemyFishManager), "fishes"))[0].transform;
+        int lane = Mathf.RoundToInt(Vector3.Dot(Hero.position - shark.position, shark.right) / 2f);
+        EnemyFishManager.self.DoAttackOnPosition(lane + 1);
+        Assert.Contains("state: Running", Do("wait 2", "show"));
+        EnemyFishManager.self.DoAttackOnPosition(lane);
+        Assert.Contains("state: GameOver", Do("wait 2", "show"));
     }
 
     [Fact]
