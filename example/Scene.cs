@@ -211,6 +211,7 @@ public static class Scene
         Label(role.transform, "Title", "Unlock her for 50000 coins?");
         role.AddComponent<ActiveRoleUI>().tip = Tip(role.transform);
         Btn(role, "YesButton", role, "ActiveYes");
+        Close(role);
 
         GameObject playing = Panel("PlayingUI", ur, false);
         ui.PlayingUI = pc.UI_Playing = playing;
@@ -276,6 +277,7 @@ public static class Scene
         ui.ConfirmExitUI = exit;
         Label(exit.transform, "Title", "Quit the game?");
         Btn(exit, "ConfirmButton", UIRoot, "ConfirmExit");
+        Close(exit);
         exit.AddComponent<AdunionEntry>();
 
         Transform bg = BackGround.transform;
@@ -328,9 +330,17 @@ public static class Scene
         Button b = new Button();
         b.Name = name;
         b.Go = Go(name, panel.transform);
-        b.Handlers.Add(new KeyValuePair<GameObject, string>(target, message));
+        b.Handlers.Add(new KeyValuePair<GameObject, string>(target ?? b.Go, message));
         Buttons.Add(b);
         return b;
+    }
+
+    // A dialog's close button: NGUI's UIButtonActivate on it hides the dialog on click.
+    static void Close(GameObject panel)
+    {
+        UIButtonActivate a = Btn(panel, "CloseButton", null, "OnClick").Go.AddComponent<UIButtonActivate>();
+        a.target = panel;
+        a.state = false;
     }
 
     static UILabel Label(Transform parent, string name, string text)

@@ -32,6 +32,7 @@ public class JobTests : Play
         Assert.Contains("panels: BackGround ChooseUI ActiveRoleUI", locked);
         Assert.Contains("hero man", locked);
         Assert.Contains("arrow at (-140.0, 210.0, 0.0)", locked);
+        Assert.Contains("panels: BackGround ChooseUI\n", Do("click OnClick", "show"));
         DataManager.self.isWomenActive = true;
         string woman = Do("click ClickWomen", "wait 1.1", "show");
         Assert.Contains("hero woman", woman);
@@ -150,7 +151,9 @@ public class JobTests : Play
         Assert.Contains("the game quit", quit);
         Assert.Contains("ads: closeBannerAd", quit);
         Launch();
-        string sdk = Do("wait 4.5", "key Escape", "key Escape", "show");
+        Assert.Contains("panels: BackGround MainMenu\n", Do("wait 4.5", "key Escape", "click OnClick", "show"));
+        Assert.False(host.Quit);
+        string sdk = Do("key Escape", "key Escape", "show");
         Assert.Contains("the game quit", sdk);
         Assert.Contains("destroy", sdk);
     }
