@@ -32,6 +32,7 @@ public class JobTests : Play
         Assert.Contains("panels: BackGround ChooseUI ActiveRoleUI", locked);
         Assert.Contains("hero man", locked);
         Assert.Contains("arrow at (-140.0, 210.0, 0.0)", locked);
+        Assert.Contains("panels: BackGround ChooseUI\n", Do("click OnClick", "show"));
         DataManager.self.isWomenActive = true;
         string woman = Do("click ClickWomen", "wait 1.1", "show");
         Assert.Contains("hero woman", woman);
@@ -150,7 +151,9 @@ public class JobTests : Play
         Assert.Contains("the game quit", quit);
         Assert.Contains("ads: closeBannerAd", quit);
         Launch();
-        string sdk = Do("wait 4.5", "key Escape", "key Escape", "show");
+        Assert.Contains("panels: BackGround MainMenu\n", Do("wait 4.5", "key Escape", "click OnClick", "show"));
+        Assert.False(host.Quit);
+        string sdk = Do("key Escape", "key Escape", "show");
         Assert.Contains("the game quit", sdk);
         Assert.Contains("destroy", sdk);
     }
@@ -246,8 +249,8 @@ public class JobTests : Play
         int distance = DataManager.self.Distance, score = DataManager.self.Score;
         Assert.Contains("GuideUI (gesture SwapPhone)", Do("wait 2", "show"));
         Assert.True(Hero.position.y < top.y - 30 && DataManager.self.Distance > distance && DataManager.self.Score > score);
-        Do("tilt 0.5", "wait 0.5", "tilt 0");
-        Assert.True(Mathf.Abs(Hero.position.z - top.z) > 3);
+        Do("tilt 0.5", "wait 1", "tilt 0");
+        Assert.InRange(Mathf.Abs(Hero.position.z - top.z), 3f, 9f);
         Prop hazard = MapManager.self.GetCurMap().GetComponentsInChildren<Prop>().First(p => p.type == PropType.Parachute);
         hazard.isParachuteActive = true;
         hazard.transform.localScale = Vector3.one * 0.25f;
@@ -306,7 +309,7 @@ public class JobTests : Play
         Assert.True(d.Coin > 0);
         Assert.Equal(total + d.Coin, d.TotalCoin);
         Transform pool = AssetManager.self.transform;
-        Prop line = MapManager.self.getEndMapAtScene().GetComponentsInChildren<Prop>().First(p => p.type == PropType.Coin);
+        Prop line = ((GameObject[])Field(MapManager.self, "SceneMaps")).SelectMany(m => m.GetComponentsInChildren<Prop>()).First(p => p.type == PropType.Coin);
         Assert.Contains(line.gameObject, (GameObject[])Field(AssetManager.self, "Coins"));
         Assert.Equal(0.19f, line.transform.localScale.x, 3);
         GameObject side = AssetManager.self.GetCoin();
@@ -326,7 +329,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void WaterAndFish_SwimWavesEndAndClearThenSwimFlip()
+    public void WaterAndFish_SwimWavesEndAndClearThenSwimFlipThenAFishInHisLaneKills()
     {
         Launch("isRunGuide", 0);
         Ground();
@@ -346,7 +349,7 @@ public class JobTests : Play
         GameObject[] fish = (GameObject[])Field(typeof(EnemyFishManager), "fishes");
         Assert.Equal(15, fish.Count(f => f != null));
         var waves = new System.Collections.Generic.List<float>();
-        for (int i = 0; i < 130; i++)
+        for (int i = 0; i < 600 && EnemyFishManager.self.active; i++)
         {
             GameObject[] before = (GameObject[])fish.Clone();
             Run(0.1f);
@@ -358,17 +361,26 @@ public class JobTests : Play
                     waves.Add(Time.time);
                 }
         }
-        Assert.True(waves.Count >= 3);
+        Assert.True(waves.Distinct().Count() >= 15);
         Assert.InRange(waves[1] - waves[0], 3.3f, 3.7f);
         Assert.InRange(waves[2] - waves[1], 2.8f, 3.2f);
-        for (int i = 0; i < 600 && EnemyFishManager.self.active; i++)
-            Run(0.1f);
         Assert.False(d.isFishGuide);
         Assert.Equal(0, PlayerPrefs.GetInt("isFishGuide", 1));
         string flip = Do("wait 1", "show");
         Assert.True(fish.All(f => f == null));
         Assert.Contains("mode SwimFlip", flip);
         Assert.Contains("shaking", flip);
+        for (int i = 0; i < 600 && !EnemyFishManager.self.active; i++)
+            Run(0.1f);
+        Field(typeof(EnemyFishManager), "attackTime", -100f);
+        d.TimeInvisible = 0.1f;
+        Run(1);
+        Transform shark = ((GameObject[])Field(typeof(EnemyFishManager), "fishes"))[0].transform;
+        int lane = Mathf.RoundToInt(Vector3.Dot(Hero.position - shark.position, shark.right) / 2f);
+        EnemyFishManager.self.DoAttackOnPosition(lane + 1);
+        Assert.Contains("state: Running", Do("wait 2", "show"));
+        EnemyFishManager.self.DoAttackOnPosition(lane);
+        Assert.Contains("state: GameOver", Do("wait 2", "show"));
     }
 
     [Fact]
@@ -496,7 +508,16 @@ public class JobTests : Play
             Do("wait 0.1");
         Assert.Equal(GameState.Running, GameMaster.gameState);
         Assert.Equal(90f, Mathf.DeltaAngle(heading, Hero.eulerAngles.y), 1);
-        for (int i = 0; i < 30 && DataManager.self.isRunGuide; i++)
+        for (int i = 0; i < 300 && MapManager.self.GetCurMap().name != "Map_5_8"; i++)
+            Run(0.1f);
+        Assert.Contains("GuideUI (gesture SwapLeft)", Do("tilt 0.5", "wait 0.3", "tilt 0", "show"));
+        for (int i = 0; i < 50 && GameMaster.gameState == GameState.Running; i++)
+            Do("wait 0.1");
+        string left = Do("wait 2.1", "tilt 1", "wait 0.3", "tilt 0", "show");
+        Assert.Contains("state: Guide", left);
+        Assert.Contains("GuideUI (gesture SwapLeft)", left);
+        Assert.Contains("state: Running", Do("tilt -1", "wait 0.1", "tilt 0", "show"));
+        for (int i = 0; i < 60 && DataManager.self.isRunGuide; i++)
             Run(1);
         Assert.False(DataManager.self.isRunGuide);
         Launch();
@@ -560,7 +581,7 @@ public class JobTests : Play
     [Fact]
     public void SwipeControls_TiltJumpSlideTurnAndCornerEnd()
     {
-        Launch("TotalCoin", 500);
+        Launch("TotalCoin", 500, "isRunGuide", 0);
         Ground();
         Do("wait 2.6", "tilt 0.3", "wait 0.3", "tilt 0");
         Assert.True(Vector3.Dot(Hero.position, Hero.right) > 2);
@@ -619,6 +640,8 @@ public class JobTests : Play
         string boost = Do("wait 0.4", "show");
         Assert.Contains(", boost 7.", boost);
         Assert.Contains("shaking", boost);
+        Do("tilt 1", "wait 1", "tilt 0");
+        Assert.Equal(0f, Hero.position.y, 1);
         Drop(d.UXObstacles[0], 5);
         Assert.Contains("lives 2", Do("wait 0.4", "show"));
         d.TimeAccel = 3;
@@ -640,5 +663,8 @@ public class JobTests : Play
         Assert.Contains("lives 2", hit);
         Assert.DoesNotContain("skate", Line(hit, "power-ups:"));
         Assert.Equal(GameState.Running, GameMaster.gameState);
+        d.SetInvisible();
+        Hero.position += Vector3.down * 5;
+        Assert.Contains("state: GameOver", Do("wait 3", "show"));
     }
 }
