@@ -243,10 +243,11 @@ public static class Scene
         account.AddComponent<AccountUI>();
         Stats(account);
         Btn(account, "RestartButton", account, "Restart");
-        Btn(account, "HomeButton", account, "OnMainMenu");
+        Btn(account, "HomeButton", UIRoot, "MainMenu").Handlers.Add(new KeyValuePair<GameObject, string>(account, "OnMainMenu"));
         Btn(account, "StoreButton", UIRoot, "AcountToShore");
-        Btn(account, "MenuButton", UIRoot, "AccountMainMenu");
-        Btn(account, "QuitRunButton", UIRoot, "MainMenu");
+        Button menuButton = Btn(account, "MenuButton", UIRoot, "MainMenu");
+        menuButton.Handlers.Add(new KeyValuePair<GameObject, string>(account, "OnMainMenu"));
+        menuButton.Handlers.Add(new KeyValuePair<GameObject, string>(UIRoot, "AccountMainMenu"));
 
         GameObject store = Panel("StoreUI", ur, false);
         ui.StoreUI = store;

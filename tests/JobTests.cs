@@ -203,7 +203,15 @@ public class JobTests : Play
         Assert.Contains("state: Running\npanels: PlayingUI", again);
         Assert.Contains("theme 1, on Map_1_1", again);
         Die();
-        Assert.Contains("panels: BackGround MainMenu", Do("wait 10", "click OnMainMenu", "show"));
+        string menu = Do("wait 10", "click OnMainMenu", "show");
+        Assert.Contains("panels: BackGround MainMenu", menu);
+        Assert.DoesNotContain("player:", menu);
+        Do("click OnPlay", "wait 1.5", "click ChoosePlayerPlay", "wait 2.1");
+        Die();
+        string choice = Do("wait 10", "click AccountMainMenu", "click OnPlay", "wait 1.5", "show");
+        Assert.Contains("panels: BackGround ChooseUI", choice);
+        Assert.DoesNotContain("AccountUI", choice);
+        Assert.DoesNotContain("player:", choice);
     }
 
     [Fact]
