@@ -179,7 +179,7 @@ public class Host
                 + ", playing " + Clip(pc.normal) + look + ", theme " + mm.GetCurMapTheme() + ", on " + mm.GetCurMap().name);
         }
         CameraFollow cf = CameraFollow.self;
-        if (cf != null && GameMaster.gameState != GameState.GameStart)
+        if (cf != null && (GameMaster.gameState != GameState.GameStart || CameraFollow.isStartAnim))
         {
             Skybox sky = cf.GetComponent<Skybox>();
             Vector3 e = cf.transform.eulerAngles;

@@ -284,9 +284,9 @@ public class JobTests : Play
         string start = Ground();
         Assert.Contains("state: GameStart\npanels: PlayingUI", start);
         Assert.Contains("playing Idle, theme 5, on Map_5_1", start);
-        Assert.True(CameraFollow.isStartAnim);
+        Assert.NotEqual(Line(start, "camera:"), Line(Do("wait 0.5", "show"), "camera:"));
         GameObject first = MapManager.self.GetCurMap();
-        string run = Do("wait 2.6", "show");
+        string run = Do("wait 2.1", "show");
         Assert.Contains("state: Running", run);
         Assert.Contains("playing Run, theme 5", run);
         Assert.Contains("music: on, volume 1.0, playing", run);
