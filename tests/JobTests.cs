@@ -203,7 +203,15 @@ public class JobTests : Play
         Assert.Contains("state: Running\npanels: PlayingUI", again);
         Assert.Contains("theme 1, on Map_1_1", again);
         Die();
-        Assert.Contains("panels: BackGround MainMenu", Do("wait 10", "click OnMainMenu", "show"));
+        string menu = Do("wait 10", "click OnMainMenu", "show");
+        Assert.Contains("panels: BackGround MainMenu", menu);
+        Assert.DoesNotContain("player:", menu);
+        Do("click OnPlay", "wait 1.5", "click ChoosePlayerPlay", "wait 2.1");
+        Die();
+        string choice = Do("wait 10", "click AccountMainMenu", "click OnPlay", "wait 1.5", "show");
+        Assert.Contains("panels: BackGround ChooseUI", choice);
+        Assert.DoesNotContain("AccountUI", choice);
+        Assert.DoesNotContain("player:", choice);
     }
 
     [Fact]
@@ -276,9 +284,9 @@ public class JobTests : Play
         string start = Ground();
         Assert.Contains("state: GameStart\npanels: PlayingUI", start);
         Assert.Contains("playing Idle, theme 5, on Map_5_1", start);
-        Assert.True(CameraFollow.isStartAnim);
+        Assert.NotEqual(Line(start, "camera:"), Line(Do("wait 0.5", "show"), "camera:"));
         GameObject first = MapManager.self.GetCurMap();
-        string run = Do("wait 2.6", "show");
+        string run = Do("wait 2.1", "show");
         Assert.Contains("state: Running", run);
         Assert.Contains("playing Run, theme 5", run);
         Assert.Contains("music: on, volume 1.0, playing", run);
