@@ -358,7 +358,8 @@ public static class Maps
         string box = turn == TurnMode.Left ? "turn_left" : turn == TurnMode.Right ? "turn_right" : "turn_both";
         node.TurnBox = Tagged(Trig(box, c - 2, 3, 0, 12, 6, W), "turn_box").transform;
         Tagged(Trig("before_turn", (c - 7) / 2, 3, 0, c - 9, 6, W), "turn_box");
-        GameObject tc = Go("TurnCollider", c, 0, 0);
+        GameObject tc = Go("TurnCollider", c - 2, 0, 0);
+        tc.transform.localEulerAngles = V(0, 90, 0);
         tc.transform.localScale = V(20, 10, 12);
         tc.AddComponent<TurnCollider>().type = turn;
         if (turn != TurnMode.Left)
@@ -383,12 +384,12 @@ public static class Maps
         SplineController sc = cur.AddComponent<SplineController>();
         sc.id = id;
         sc.SplineRoot = Go("Spline" + id, 0, 0, 0);
-        float[] p = { c - 20, 0, c - 6, 0, c, s * 6, c, s * 20 };
-        for (int i = 0; i < 4; i++)
+        float[] p = { c - 20, 0, c - 8, 0, c - 8, s * 20 };
+        for (int i = 0; i < 3; i++)
             Go(sc.SplineRoot.transform, "Node0" + i, V(p[2 * i], 0, p[2 * i + 1]));
-        Transform se = Go("SplineEnd" + id, c, 0, s * 18).transform;
+        Transform se = Trig("SplineEnd" + id, c, 3, s * 18, W, 8, 2).transform;
         if (id == 1)
-            node.SplineEnd = se;
+            (node.SplineEnd = se).gameObject.AddComponent<SplineEnd>();
         else
             node.SplineEnd2 = se;
     }

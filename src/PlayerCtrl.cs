@@ -55,6 +55,7 @@ public class PlayerCtrl : MonoBehaviour
         InitRole();
         playTime = 1f;
         sCtrl = GetComponent<SplineCtrl>();
+        sCtrl.SetSC(null);
         sCtrl.enabled = true;
         node = mapMgr.GetCurMap().GetComponent<MapNode>();
 
@@ -992,6 +993,7 @@ public class PlayerCtrl : MonoBehaviour
             rigidbody.useGravity = true;
         }
         sCtrl.GetSC().Setup(false);
+        sCtrl.SetSC(null);
 
         sCtrl.enabled = false;
 
@@ -1382,6 +1384,8 @@ public class PlayerCtrl : MonoBehaviour
     {
         if (other.CompareTag("turn_box"))
         {
+            if (other.transform == turnTrans)
+                return;
             if (other.name.Equals("turn_both"))
                 turnType = TurnType.both;
             else if (other.name.Equals("turn_left"))

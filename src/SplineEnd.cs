@@ -19,5 +19,9 @@ public class SplineEnd : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other)
 	{
+		if (other.tag == "Player" && other.GetComponent<SplineCtrl>().GetSC())
+		{
+			PlayerCtrl.self.SetSplineEnd();
+		}
 	}
 }

@@ -306,11 +306,8 @@ public class JobTests : Play
     public void Coins_LinesFromThePoolCountUpAndMagnetPulls()
     {
         Launch("isRunGuide", 0, "LevelTreasure", 5);
-        Sky();
-        PlayerCtrl.self.IsPassCloud = true;
-        Die();
-        Field(typeof(CreateCoins), "offSetId", 1);
-        Do("wait 10", "click Restart", "wait 2.6");
+        Ground();
+        Do("wait 2.6");
         DataManager d = DataManager.self;
         int total = d.TotalCoin;
         Run(5);
@@ -633,6 +630,66 @@ public class JobTests : Play
         Do("swipe up", "wait 2", "click Revive", "wait 3.2");
         Assert.Equal(GameState.Running, GameMaster.gameState);
         Assert.Equal(0f, Hero.position.y, 1);
+    }
+
+    [Fact]
+    public void SwipeControls_AnEarlySwipeAfterATurnWaitsForTheNextCorner()
+    {
+        Launch("isRunGuide", 0);
+        Ground();
+        Do("wait 2.6");
+        MapNode done = null;
+        int corners = 0;
+        for (int i = 0; i < 3000 && GameMaster.gameState == GameState.Running && corners < 4; i++)
+        {
+            MapNode n = MapManager.self.GetCurMap().GetComponent<MapNode>();
+            float along = n.MidPoint == null ? 0 : Vector3.Dot(Hero.position - n.MidPoint.position, n.transform.right);
+            if (n == done || along > -20 || along < -30 || Vector3.Dot(Hero.forward, n.transform.right) < 0.9f)
+            {
+                Run(0.1f, false);
+                continue;
+            }
+            float heading = Hero.eulerAngles.y;
+            Do(n.turnType == TurnMode.Left ? "swipe left" : "swipe right", "wait 0.1");
+            Assert.Equal(heading, Hero.eulerAngles.y, 1);
+            done = n;
+            corners++;
+        }
+        Assert.Equal(4, corners);
+        Run(3);
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+    }
+
+    [Fact]
+    public void PowerUps_BoostTurnsThroughTenCornersThenRestartRunsNormally()
+    {
+        Launch("isRunGuide", 0);
+        Ground();
+        Do("wait 2.6");
+        DataManager d = DataManager.self;
+        d.SetAccel();
+        var corners = new System.Collections.Generic.List<MapNode>();
+        float heading = Hero.eulerAngles.y;
+        for (int i = 0; i < 3000 && GameMaster.gameState == GameState.Running && corners.Count < 10; i++)
+        {
+            d.TimeAccel = 100;
+            Field(MapManager.self, "mapCount", 1);
+            Run(0.1f, false);
+            if (Mathf.Abs(Mathf.DeltaAngle(heading, Hero.eulerAngles.y)) < 1f)
+                continue;
+            Assert.Equal(90f, Mathf.Abs(Mathf.DeltaAngle(heading, Hero.eulerAngles.y)), 1);
+            heading = Hero.eulerAngles.y;
+            corners.Add(MapManager.self.GetCurMap().GetComponent<MapNode>());
+        }
+        Assert.Equal(10, corners.Count);
+        Assert.Contains(corners, n => n.turnType == TurnMode.TRoad);
+        Assert.True(corners.Distinct().Count() < 10);
+        d.TimeAccel = 0.05f;
+        Die();
+        Do("wait 10", "click Restart", "wait 2.6");
+        Run(15);
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+        Assert.InRange(Mathf.Repeat(Hero.eulerAngles.y + 1f, 90f), 0f, 2f);
     }
 
     [Fact]

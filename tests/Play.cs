@@ -63,6 +63,7 @@ public abstract class Play : IDisposable
         Sky();
         PlayerCtrl.self.IsPassCloud = true;
         Die();
+        Field(typeof(CreateCoins), "offSetId", 1);
         return Do("wait 10", "click Restart", "show");
     }
 
