@@ -703,7 +703,7 @@ public class MapManager : MonoBehaviour
     public void Turn(int id)
     {
 		Debug.LogWarning("Turn");
-		if (curMap.GetComponent<MapNode>().turnType == TurnMode.TRoad)
+		if (curMap.GetComponent<MapNode>().turnType == TurnMode.TRoad && curMap == getEndMapAtScene())
 		{
 			tempMap = AddMapToScene(1, id);
 			if (tempMap.GetComponent<MapNode>().turnType != TurnMode.TRoad)

@@ -241,6 +241,30 @@ public class JobTests : Play
     }
 
     [Fact]
+    public void Revive_AfterATurnAtATRoadTheSwipeTurnsAgainOntoTheAddedBranch()
+    {
+        Launch("isRunGuide", 0, "TotalCoin", 500);
+        Ground();
+        Do("wait 2.6");
+        MapNode t = null;
+        for (int i = 0; i < 3000 && t == null; i++)
+        {
+            Run(0.1f);
+            MapNode n = MapManager.self.GetCurMap().GetComponent<MapNode>();
+            if (n.turnType == TurnMode.TRoad && Vector3.Dot(Hero.forward, n.transform.right) < 0.5f)
+                t = n;
+        }
+        Die();
+        Do("click Revive", "wait 3.1");
+        for (int i = 0; i < 40 && Vector3.Dot(Hero.position - t.MidPoint.position, t.transform.right) < -25; i++)
+            Do("wait 0.1");
+        Do("swipe right");
+        Run(4);
+        Assert.Equal(GameState.Running, GameMaster.gameState);
+        Assert.False(t.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void SkyStart_JumpOutFallSteerParachuteHazardAndCloud()
     {
         Launch("TotalCoin", 500, "isRunGuide", 0);
