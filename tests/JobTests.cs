@@ -153,7 +153,10 @@ public class JobTests : Play
         Launch();
         Assert.Contains("panels: BackGround MainMenu\n", Do("wait 4.5", "key Escape", "click OnClick", "show"));
         Assert.False(host.Quit);
-        string sdk = Do("key Escape", "key Escape", "show");
+        string again = Do("key Escape", "show");
+        Assert.Contains("panels: BackGround MainMenu ConfirmExitUI\n", again);
+        Assert.False(host.Quit);
+        string sdk = Do("key Escape", "show");
         Assert.Contains("the game quit", sdk);
         Assert.Contains("destroy", sdk);
     }

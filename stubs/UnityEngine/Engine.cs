@@ -95,10 +95,9 @@ namespace UnityEngine
                     Call(m, "Start", null, false);
                 }
             }
-            for (int i = 0; i < behaviours.Count; i++)
+            foreach (MonoBehaviour m in behaviours.FindAll(b => b.live && b.started))
             {
-                MonoBehaviour m = behaviours[i];
-                if (m.live && m.started)
+                if (m.live)
                     Call(m, message, null, false);
             }
         }
