@@ -18,7 +18,7 @@ public static class Scene
 
     public const string HeroClips = "Run:0.8L Fly:1L Coast:1L Swim:1L TurnLeft:0.5 TurnRight:0.5 JumpWater:1.2 JumpFly:1.5 EndFly:1.5 Die:1.5 "
         + "Jump:0.96 Jump2:0.96 Jump3:0.96 Slide:0.8 Skate:1L Idle:2.5 Fall:1 FallLoop:1L Slide2:1 Slide2Loop:1L JumpDown:1 Roll:0.8 "
-        + "Selected:1 SelectedIdle:2L DisSelected:1 JumpOutPlane:2";
+        + "Selected:1 SelectedIdle:2L DisSelected:1 JumpOutPlane:2 Head:1 Angry:1";
 
     public static void Build()
     {

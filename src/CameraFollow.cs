@@ -348,11 +348,11 @@ public class CameraFollow : MonoBehaviour
         while (t <= transitionSpeed)
         {
             curFogStart = Mathf.SmoothDamp(curFogStart, curAttribute.fogStart, ref fogRef, 0.2f);
-            curFogEnd = Mathf.SmoothDamp(curFogEnd, curAttribute.fogEnd, ref fogRef, 0.2f);
+            curFogEnd = Mathf.SmoothDamp(curFogEnd, curAttribute.fogEnd, ref fogEndRef, 0.2f);
             // The colour moves 0.1 / transitionSpeed of the gap per frame, which is 0.05 when
             // transitionSpeed is 2.
             curFogColor = Color.Lerp(curFogColor, curAttribute.fogColor, 0.1f / transitionSpeed);
-			curCameraFar = Mathf.SmoothDamp(curCameraFar, curAttribute.cameraFarValue, ref fogRef, 0.2f);
+			curCameraFar = Mathf.SmoothDamp(curCameraFar, curAttribute.cameraFarValue, ref farRef, 0.2f);
 			
 			RenderSettings.fog = curAttribute.fog;
 			RenderSettings.fogStartDistance = curFogStart;
@@ -380,7 +380,7 @@ public class CameraFollow : MonoBehaviour
 		camera.farClipPlane = curCameraFar;
     }
 
-    private float fogRef;
+    private float fogRef, fogEndRef, farRef;
 
 	IEnumerator SetDistanceAndHeight(float d, float h){ 
 		float oldDis = distance;

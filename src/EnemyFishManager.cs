@@ -31,6 +31,7 @@ public class EnemyFishManager : MonoBehaviour {
 		// Slot 0 always holds the shark; slots 1 to MaxFish-1 hold the fish that can attack.
 		fishes=new GameObject[MaxFish];
 		attackCount=0;
+		attackGap=4;
 
 		GameObject sharObj= (GameObject)Instantiate (enemyShark, pos.position-(pos.forward*65) , PlayerCtrl.self.gameObject.transform.rotation);
 		sharObj.transform.parent=transform.parent;

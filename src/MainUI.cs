@@ -112,6 +112,7 @@ public class MainUI : MonoBehaviour {
 	IEnumerator PlayChoosePlayerAnim()
     {
         camera.animation[choosePlayer].wrapMode = WrapMode.Once;
+        camera.animation[choosePlayer].speed = 1;
         camera.animation.Play(choosePlayer);
         yield return new WaitForSeconds(camera.animation[choosePlayer].length);
         UI.self.ActiveChooseUI(true);
@@ -126,9 +127,10 @@ public class MainUI : MonoBehaviour {
 	
 	IEnumerator PlayBackAnim()
     {
-        // Starts the clip at its end time with ClampForever, waits one clip length, then stops the
-        // camera animation and shows the menu again.
+        // Plays the clip backwards from its end time with ClampForever, waits one clip length, then
+        // stops the camera animation and shows the menu again.
         camera.animation[choosePlayer].time = camera.animation[choosePlayer].length;
+        camera.animation[choosePlayer].speed = -1;
         camera.animation[choosePlayer].wrapMode = WrapMode.ClampForever;
         camera.animation.Play(choosePlayer);
         yield return new WaitForSeconds(camera.animation[choosePlayer].length);

@@ -300,7 +300,7 @@ public class MapManager : MonoBehaviour
                 nextTheme = GetNextMapType(CurMapTheme);
             }
         }
-        else if (sceneCount <= 7 && CurMapTheme == 3 || CurMapTheme == 5)
+        else if (sceneCount <= 7 && (CurMapTheme == 3 || CurMapTheme == 5))
         {
 			nextTheme = 6;
         }

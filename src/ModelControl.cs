@@ -15,8 +15,8 @@ public class ModelControl : MonoBehaviour {
 	public string[] slideName;
 	public string skateName;
 	public string idleName;
-	private string headName;
-	private string anryName;
+	private string headName = "Head";
+	private string anryName = "Angry";
 	
 	public AudioSource hitWallSound;
 	public AudioSource slideSound;

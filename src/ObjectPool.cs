@@ -51,7 +51,7 @@ public class ObjectPool : MonoBehaviour {
 		_obj.SetActiveRecursively(false);//先将要放入池子的对象设置为不可见的，依据层级关系，这个时候子对象也会不可见。等待使用的时候再统一打开。
 		_obj.transform.position = initLocation;
 		_obj.transform.parent = trans;
-		string tag = _obj.name;
+		string tag = _obj.tag;
 		print("tag:"+tag);
 		if(dics.TryGetValue(tag, out tmpList)){
 			tmpList.Add(_obj);

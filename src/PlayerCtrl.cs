@@ -159,7 +159,7 @@ public class PlayerCtrl : MonoBehaviour
         if (Time.time - preCoinTime > 0.4f)
         {
             curCoinSoundIndex = 0;
-            audio.pitch = 1;
+            audio.pitch = minPitch;
         }
     }
 
@@ -564,10 +564,12 @@ public class PlayerCtrl : MonoBehaviour
         if (CurMapMode == MapMode.Coast)
         {
             modelControl.playCoast();
+            downLastTime -= Time.deltaTime;
         }
         else if (CurMapMode == MapMode.Swim || CurMapMode == MapMode.SwimFlip)
         {
             modelControl.playSwim();
+            downLastTime -= Time.deltaTime;
         }
         else if (downLastTime > 0)
         {

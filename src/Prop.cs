@@ -28,6 +28,7 @@ public class Prop : MonoBehaviour {
     void OnEnable()
     {
         data = DataManager.self;
+        isMove2Player = false;
         if (type == PropType.Coin&&data!=null)
         {
             coinId = 0;
@@ -68,7 +69,7 @@ public class Prop : MonoBehaviour {
        
         if (type == PropType.Coin || type == PropType.Treasure)
         {
-            if (data.isMagnet&&Vector3.Distance(transform.position,data.Player.position)<20)
+            if (!isMove2Player&&data.isMagnet&&Vector3.Distance(transform.position,data.Player.position)<20)
             {
                 StartCoroutine("Move2Player", 5f);
             }

@@ -1,7 +1,7 @@
 /*
  * Plays looping background music and fish sound effects on this object's one AudioSource; self is
- * set in Start as a shared instance and is null until then. The effects use PlayOneShot, so they
- * overlay the music and follow the same volume.
+ * set in Awake as a shared instance, so other scripts can use it from their own Start. The effects
+ * use PlayOneShot, so they overlay the music and follow the same volume.
  */
 using UnityEngine;
 
@@ -13,7 +13,7 @@ public class SoundManager : MonoBehaviour {
     public static SoundManager self;
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
         self = this;
 	}
 

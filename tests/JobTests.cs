@@ -40,8 +40,13 @@ public class JobTests : Play
         string man = Do("click ClickMan", "wait 1.1", "show");
         Assert.Contains("hero man", man);
         Assert.Contains("highlighted man, arrow at (-140.0, 210.0, 0.0)", man);
-        Assert.DoesNotContain("MainMenu", Do("click ChoosePlayerBack", "wait 1.4", "show"));
+        AnimationState camera = MainUI.self.camera.animation[MainUI.self.choosePlayer];
+        Assert.DoesNotContain("MainMenu", Do("click ChoosePlayerBack", "wait 0.5", "show"));
+        Assert.Equal(camera.length - 0.5f, camera.time, 1);
+        Assert.DoesNotContain("MainMenu", Do("wait 0.9", "show"));
         Assert.Contains("panels: BackGround MainMenu", Do("wait 0.2", "show"));
+        Do("click OnPlay", "wait 0.5");
+        Assert.Equal(0.5f, camera.time, 1);
     }
 
     [Fact]
@@ -353,7 +358,9 @@ public class JobTests : Play
         d.SetMagnet();
         side.transform.position = Hero.position + Hero.forward * 10 + Hero.right * 15;
         far.transform.position = Hero.position + Hero.forward * 10 + Hero.right * 25;
-        Do("wait 0.3");
+        Do("wait 0.08");
+        Assert.InRange(Vector3.Distance(side.transform.position, Hero.position + Vector3.up), 5f, 8f);
+        Do("wait 0.22");
         Assert.False(side.activeSelf);
         Assert.True(far.activeSelf);
         Assert.Equal(pool, side.transform.parent);
@@ -378,6 +385,8 @@ public class JobTests : Play
         Assert.Contains("mode Swim", swim);
         Assert.Contains("playing JumpWater, theme 3, on Map_3_T2", swim);
         Assert.Contains("GuideUI (gesture SwapPhone)", swim);
+        Do("swipe down", "wait 1");
+        Assert.False(PlayerCtrl.self.IsSlide());
         GameObject[] fish = (GameObject[])Field(typeof(EnemyFishManager), "fishes");
         Assert.Equal(15, fish.Count(f => f != null));
         var waves = new System.Collections.Generic.List<float>();
