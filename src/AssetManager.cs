@@ -79,7 +79,7 @@ public class AssetManager : MonoBehaviour {
         dics = new Dictionary<string,List<GameObject>>();
         dicArrys = new Dictionary<string,List<GameObject>>[GetMaxTheme()];
 
-        for (int i = 0; i < 6; i++) {
+        for (int i = 0; i < GetMaxTheme(); i++) {
             dicArrys[i] = new Dictionary<string, List<GameObject>>();
         }
 
@@ -276,7 +276,7 @@ public class AssetManager : MonoBehaviour {
     }
 
     public int GetNextMapId(int theme) {
-        int index = (int)Random.Range(1,GetMaxSubID(theme)+1);
+        int index = Random.Range(1,GetMaxSubID(theme)+1);
         print("GetNextMapId:" + index);
         return index;
     }

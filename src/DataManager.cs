@@ -103,7 +103,7 @@ public class DataManager : MonoBehaviour {
 		SpeedMulti = 1.0f;
 		Player.gameObject.SetActive (true);
 		Player.rotation = Quaternion.Euler (0, 90, 0);
-		Player.position = new Vector3 (0, 0, 0);
+		Player.position = Vector3.zero;
 		
 		isLTurnAbled = false;
 		isRTurnAbled = false;

@@ -833,7 +833,7 @@ public class MapManager : MonoBehaviour
 
                     Vector3 dir1 = (new Vector3(direct.z, 0, -direct.x)).normalized;
 
-                    GameObject go = Instantiate(asset.PropCoin, pos + dir1 * r, Quaternion.Euler(0, 0, 0)) as GameObject;
+                    GameObject go = Instantiate(asset.PropCoin, pos + dir1 * r, Quaternion.identity) as GameObject;
 
                     go.name = (k + 1).ToString();
 
@@ -856,7 +856,7 @@ public class MapManager : MonoBehaviour
 
                     pos.y = pos.y + 3 * 4 * (t - t * t);
 
-                    GameObject go = Instantiate(asset.PropCoin, pos, Quaternion.Euler(0, 0, 0)) as GameObject;
+                    GameObject go = Instantiate(asset.PropCoin, pos, Quaternion.identity) as GameObject;
 
                     go.name = (k + 1).ToString();
 
@@ -881,7 +881,7 @@ public class MapManager : MonoBehaviour
 
                     Vector3 dir1 = (new Vector3(direct.z, 0, -direct.x)).normalized;
 
-                    GameObject go = Instantiate(asset.PropCoin, pos + dir1 * 2 * UnityEngine.Mathf.Sin(2 * Mathf.PI * t), Quaternion.Euler(0, 0, 0)) as GameObject;
+                    GameObject go = Instantiate(asset.PropCoin, pos + dir1 * 2 * Mathf.Sin(2 * Mathf.PI * t), Quaternion.identity) as GameObject;
 
                     go.name = (k + 1).ToString();
 
@@ -901,7 +901,7 @@ public class MapManager : MonoBehaviour
                     float t = k * tt;
 
                     Vector3 pos = Vector3.Lerp(point1, point2, t);
-                    GameObject go = Instantiate(asset.PropCoin, pos, Quaternion.Euler(0, 0, 0)) as GameObject;
+                    GameObject go = Instantiate(asset.PropCoin, pos, Quaternion.identity) as GameObject;
 
                     go.name = (k + 1).ToString();
 

@@ -1000,7 +1000,7 @@ public class PlayerCtrl : MonoBehaviour
         sCtrl.enabled = false;
 
         print("SetSplineEnd");
-        rigidbody.constraints = (RigidbodyConstraints)112;
+        rigidbody.constraints = RigidbodyConstraints.FreezeRotation;
     }
     
     public void SetSplineStart(Transform tar)
@@ -1043,7 +1043,7 @@ public class PlayerCtrl : MonoBehaviour
         if (!data.isAccel)
         {
             sCtrl.enabled = false;
-            rigidbody.constraints = (RigidbodyConstraints)112;
+            rigidbody.constraints = RigidbodyConstraints.FreezeRotation;
         }
         else
         {
@@ -1231,7 +1231,7 @@ public class PlayerCtrl : MonoBehaviour
         Vector3 oldPos = transform.position;
         Vector3 target = Vector3.zero;
 
-        for (float i = 0; i <= 1f; i += 1f / (float)steps)
+        for (float i = 0; i <= 1f; i += 1f / steps)
         {
 			target = Vector3.Lerp(oldPos, v, i);
 			transform.position = new Vector3(target.x, transform.position.y, target.z);

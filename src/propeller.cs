@@ -4,7 +4,7 @@ public class propeller : MonoBehaviour {
 	public float t=0;
 	public float v=6;
 	public int count=1;
-	public Vector2 os = new Vector2(0,0);
+	public Vector2 os = Vector2.zero;
 	public float speed = 0.001f;
 
 	// Update is called once per frame
