@@ -192,13 +192,6 @@ public class CameraFollow : MonoBehaviour
         // Distance eases twice as fast as height.
         currentDistance = Mathf.Lerp(currentDistance, curDistance, Time.deltaTime * changeSpeed * 2f);
 
-        Vector3 temp = target.position;
-
-        
-        temp -= target.forward * currentDistance;
-
-        temp = new Vector3(temp.x, currentHeight, temp.z);
-
         // Example: target yaw 90 and curShift 10 give a wanted yaw of 80.
         wantedRotationAngle = target.eulerAngles.y - curShift;
         currentRotationAngle = positionTrans.eulerAngles.y;
@@ -435,21 +428,21 @@ public class CameraFollow : MonoBehaviour
 	
     public void startFall()
     {
-        fallTarget = new Vector3(target.position.x, target.position.y, target.position.z);
+        fallTarget = target.position;
     }
 
     public void setFallTarget(Transform target)
     {
 	  // Map theme 1 only points the camera nearly straight down and leaves fallTarget unchanged.
 	  if(MapManager.self.GetCurMapTheme() == 1){
-		positionTrans.transform.rotation = Quaternion.Euler(85, 90, 0);
+		positionTrans.rotation = Quaternion.Euler(85, 90, 0);
 		return;
 	  }
-        fallTarget = new Vector3(target.position.x, target.position.y, target.position.z);
-        Quaternion newRot = Quaternion.Euler(PlayerCtrl.self.transform.rotation.eulerAngles.x, PlayerCtrl.self.transform.rotation.eulerAngles.y, PlayerCtrl.self.transform.rotation.eulerAngles.z);
+        fallTarget = target.position;
+        Quaternion newRot = PlayerCtrl.self.transform.rotation;
         // Adds 3 degrees of pitch to the player's rotation.
         newRot *= Quaternion.Euler(3f, 0, 0);
-        positionTrans.transform.rotation = newRot;
+        positionTrans.rotation = newRot;
     }
     public void SetSplineCamera(bool spline)
     {

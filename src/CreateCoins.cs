@@ -252,8 +252,6 @@ public class CreateCoins : MonoBehaviour {
     IEnumerator Coin(int index) {  
         Debug.LogWarning("Create Coin");
 
-        AssetManager asset = AssetManager.self;
-
         //选择作为路线
         sc = splineControllers[index];
         sc.Setup(true);
@@ -288,7 +286,6 @@ public class CreateCoins : MonoBehaviour {
 
     void OnDrawGizmosSelected() {
 
-        SplineController[] scs = gameObject.GetComponents<SplineController>();
         SplineController sc = null;
 
         if (splineControllers == null) {

@@ -420,8 +420,6 @@ public class MapManager : MonoBehaviour
 			}
 
             
-			CreateCoins ctrl =  map.GetComponent<CreateCoins>();
-			
 			//创建金币		
 			if (node.ThemeID != 1)
 			{
@@ -500,7 +498,6 @@ public class MapManager : MonoBehaviour
             mapCount++;
         }
 
-		GameObject tempNext = null;
 		GameObject end = getEndMapAtScene();
 		TurnMode mode_ = end.GetComponent<MapNode>().turnType;
 		
@@ -557,7 +554,6 @@ public class MapManager : MonoBehaviour
 			
 			tempMap = asset.GetMap(CurMapTheme, id);
 		}else if (CurMapTheme == 4){
-		MapNode node = getEndMapAtScene().GetComponent<MapNode>();
 		
 				
 			   if (subCount < UXCount)
@@ -750,8 +746,7 @@ public class MapManager : MonoBehaviour
 	
     void EnableCtrl()
     {
-        MonoBehaviour ctrl = data.Player.GetComponent<PlayerCtrl>();
-        ctrl.enabled = true;
+        data.Player.GetComponent<PlayerCtrl>().enabled = true;
     }
 	
 	public void DisableMapCollider()

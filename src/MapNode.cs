@@ -62,8 +62,7 @@ public class MapNode : MonoBehaviour {
         ObstacleManager[] oms = gameObject.transform.GetComponentsInChildren<ObstacleManager>();
         for (int i = 0; i < oms.Length; i++)
         {
-            ObstacleManager om = oms[i];
-            om.Reset();
+            oms[i].Reset();
         }
 
         CreateCoins scco = gameObject.GetComponent<CreateCoins>();

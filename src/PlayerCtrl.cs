@@ -666,16 +666,12 @@ public class PlayerCtrl : MonoBehaviour
         float height = cap.height;
         Quaternion rotation = transform.rotation;
         Vector3 vUpper = transform.position + new Vector3(0, height, 0f);
-        Vector3 leftPos = Vector3.zero;
-        Vector3 rightPos = Vector3.zero;
-        leftPos = rotation * Vector3.right * distance + vUpper;
-        rightPos = rotation * Vector3.right * (-distance) + vUpper;
+        Vector3 leftPos = rotation * Vector3.right * distance + vUpper;
+        Vector3 rightPos = rotation * Vector3.right * (-distance) + vUpper;
 
         float leftHeight = GetHeight(leftPos);
         float rightHeight = GetHeight(rightPos);
-        float result = Mathf.Atan2(rightHeight - leftHeight, 2 * distance) * Mathf.Rad2Deg;
-
-        return result;
+        return Mathf.Atan2(rightHeight - leftHeight, 2 * distance) * Mathf.Rad2Deg;
     }
 
     float GetHeight(Vector3 v)
@@ -1174,7 +1170,7 @@ public class PlayerCtrl : MonoBehaviour
         {
             cantMoveCount = 0;
             data.Distance += Mathf.RoundToInt(Time.deltaTime * data.speed * getMultiSpeed());
-            data.Score += 1 * Mathf.RoundToInt(getMultiSpeed() / 0.5f);
+            data.Score += Mathf.RoundToInt(getMultiSpeed() / 0.5f);
         }
     }
     

@@ -121,9 +121,8 @@ public class Prop : MonoBehaviour {
 			}
             else if (type == PropType.Skate)
             {
-                PlayerCtrl ctrl = PlayerCtrl.getThis;
                 data.isSkate = true;
-                ctrl.SetPlayerAni();
+                PlayerCtrl.getThis.SetPlayerAni();
             }
             else if (type == PropType.Parachute && !DataManager.self.isInvisible && isParachuteActive)
             {

@@ -136,12 +136,10 @@ public class SplineCtrl : MonoBehaviour {
         // is kept.
         if (data.SpeedMulti >= 2.0f && data.status != PlayerStatus.Coast)
         {
-            float finalFixXZAngle = yAngle + 90f;
-            return Quaternion.Euler(0f, finalFixXZAngle, 0f);
+            return Quaternion.Euler(0f, yAngle + 90f, 0f);
         }
 
-        float finalFixYAngle = yAngle + 90f;
-        return Quaternion.Euler(zAngle, finalFixYAngle, 0f);
+        return Quaternion.Euler(zAngle, yAngle + 90f, 0f);
         
 	}
 }

@@ -48,8 +48,7 @@ public class TrapColiider : MonoBehaviour {
         ctrl.SetDie();
         yield return new WaitForSeconds(t);
         
-        CameraFollow camer = CameraFollow.self;
-        camer.SetFollow(false);
+        CameraFollow.self.SetFollow(false);
     }
 
 }

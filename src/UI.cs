@@ -155,8 +155,7 @@ public class UI : MonoBehaviour
         {
             GameMaster.SetState(GameState.GameStart);
             data.InitData();
-            PlayerCtrl ctrl = PlayerCtrl.getThis;
-			ctrl = data.Player.GetComponent<PlayerCtrl>();
+            PlayerCtrl ctrl = data.Player.GetComponent<PlayerCtrl>();
             ctrl.enabled = true;
             MapManager.self.InitMap(5);
             ctrl.Init();
