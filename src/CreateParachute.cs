@@ -52,10 +52,10 @@ public class CreateParachute : MonoBehaviour {
 
         parachute.transform.localScale = Vector3.one * 0.25f;
         parachute.SetActiveRecursively(true);
-        parachute.transform.position = startPos.position + new Vector3(Random.Range(1, 4) * Randomsymbol(), Random.Range(1, 4) * Randomsymbol(), 0);
+        parachute.transform.position = startPos.position + new Vector3(Random.Range(1, 4) * RandomSign(), Random.Range(1, 4) * RandomSign(), 0);
     }
 
-    float Randomsymbol()
+    float RandomSign()
     {
         if (Random.Range(0, 2) == 1)
         {

@@ -33,9 +33,9 @@ public class EnemyFishManager : MonoBehaviour {
 		attackCount=0;
 		attackGap=4;
 
-		GameObject sharObj= (GameObject)Instantiate (enemyShark, pos.position-(pos.forward*65) , PlayerCtrl.self.gameObject.transform.rotation);
-		sharObj.transform.parent=transform.parent;
-		fishes[0]=sharObj;
+		GameObject shark= (GameObject)Instantiate (enemyShark, pos.position-(pos.forward*65) , PlayerCtrl.self.gameObject.transform.rotation);
+		shark.transform.parent=transform.parent;
+		fishes[0]=shark;
 
 		for (int i=1; i<MaxFish; i++) {
 			CreateEnemyFish(pos.position-pos.forward*Random.Range(50, 60)+pos.right*Random.Range(-5, 5),i);
@@ -103,10 +103,10 @@ public class EnemyFishManager : MonoBehaviour {
 	public void DoAttackOnPosition(int pos){
 		// Index 0 is excluded, so the shark itself never attacks.
 		int randomFish=Random.Range(1, MaxFish);
-		GameObject shark=fishes[randomFish];
+		GameObject fish=fishes[randomFish];
 		// Lanes are spaced 2 units apart along the shark's right.
-		shark.transform.position=fishes[0].transform.position+fishes[0].transform.right*pos*2;
-		shark.SendMessage("DoAttack");
+		fish.transform.position=fishes[0].transform.position+fishes[0].transform.right*pos*2;
+		fish.SendMessage("DoAttack");
 		CreateEnemyFish(fishes[0].transform.position+fishes[0].transform.forward*Random.Range(-5, 5)+fishes[0].transform.right*Random.Range(-5, 5), randomFish);
 	}
 	

@@ -9,14 +9,14 @@ public class ObstacleGuideMove : MonoBehaviour {
 		scontrol.Setup(true);
 	}
 
-	float startTime = 0;
+	float progress = 0;
 	public float moveSpeed = 0.05f;
 
 	// Update is called once per frame
 	void Update () {
 	
-		startTime += Time.deltaTime * moveSpeed;
+		progress += Time.deltaTime * moveSpeed;
 		
-		gameObject.transform.position = scontrol.getPoint(Mathf.Repeat(startTime,1.0f));
+		gameObject.transform.position = scontrol.getPoint(Mathf.Repeat(progress,1.0f));
 	}
 }

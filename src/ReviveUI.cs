@@ -9,7 +9,7 @@ using UnityEngine;
 public class ReviveUI : MonoBehaviour {
 	public UISlider timer;
 	public float MaxTime = 10;
-	private float startTime;
+	private float elapsedTime;
 	
 	// Use this for initialization
 	void Start () {
@@ -18,15 +18,15 @@ public class ReviveUI : MonoBehaviour {
 
 	void OnEnable(){
 		tip.text = string.Empty;
-		startTime = 0;
+		elapsedTime = 0;
 	}
 
 	// Update is called once per frame
 	void Update () {
-		if (startTime < MaxTime) {
-			startTime += Time.deltaTime;
+		if (elapsedTime < MaxTime) {
+			elapsedTime += Time.deltaTime;
 			// With MaxTime 10, after 4 seconds the slider shows (10-4)/10 = 0.6.
-			timer.sliderValue = (MaxTime-startTime) / MaxTime;
+			timer.sliderValue = (MaxTime-elapsedTime) / MaxTime;
 			// The price doubles with each revive counted in PlayerCtrl.reviveCount: 500, then
 			// 1000, then 2000.
 			cost.text = Mathf.Pow(2, PlayerCtrl.reviveCount)*500+(string.Empty);

@@ -30,18 +30,18 @@ public class SplineCtrl : MonoBehaviour {
 	void Update () {
         if (mapMgr.GetCurMap() == null) return;
         Vector3 cp = transform.localPosition;
-        float y = (transform.localPosition - lastPostion).z;
+        float deltaZ = (transform.localPosition - lastPostion).z;
         // Example: a z jump of 60 becomes exactly +40 and one of -50 becomes -1; when SpeedMulti
         // is at least 2 and the status is not Coast, a forward jump is limited to +1000.
-        if (Mathf.Abs(y) > 40.0f)
+        if (Mathf.Abs(deltaZ) > 40.0f)
         {
             Vector3 max = new Vector3(0.0f, 0.0f, 40.0f);
             Vector3 min = new Vector3(0.0f, 0.0f, -1.0f);
             if (data.SpeedMulti >= 2.0f && data.status != PlayerStatus.Coast)
             {
-                max = new Vector3(0.0f, 0.0f, Mathf.Min(y, 1000.0f));
+                max = new Vector3(0.0f, 0.0f, Mathf.Min(deltaZ, 1000.0f));
             }
-            if (y > 0.0f)
+            if (deltaZ > 0.0f)
                 transform.localPosition = lastPostion + max;
             else
                 transform.localPosition = lastPostion + min;
