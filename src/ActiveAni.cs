@@ -4,7 +4,7 @@ public class ActiveAni : MonoBehaviour {
 	
 	private DataManager data;
 	private AnimationClip[] m_AniClips;
-	private string str;
+	private string clipName;
 	
 	public Transform Target;
 	public float ActiveDis;
@@ -12,7 +12,7 @@ public class ActiveAni : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		data = DataManager.self;
-		str = "Take 001";
+		clipName = "Take 001";
 	}
 	
 	// Update is called once per frame
@@ -24,7 +24,7 @@ public class ActiveAni : MonoBehaviour {
 		float dis = Vector3.Distance(data.Player.position, Target.position);
 		if(dis < ActiveDis)
 		{
-			animation[str].speed = 1.6f;
+			animation[clipName].speed = 1.6f;
 			animation.Play();
 			Destroy(this);
 		}

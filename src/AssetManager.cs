@@ -210,13 +210,13 @@ public class AssetManager : MonoBehaviour {
 
         int themeid = int.Parse(tag.Split('_')[1]);
 
-        Transform forder = trans.FindChild("Map"+themeid);
-		if(forder == null)
+        Transform folder = trans.FindChild("Map"+themeid);
+		if(folder == null)
 		{
-            forder = new GameObject("Map"+themeid).transform;
-            forder.parent = trans;
+            folder = new GameObject("Map"+themeid).transform;
+            folder.parent = trans;
 		}
-        _obj.transform.parent = forder;
+        _obj.transform.parent = folder;
 
 		if(dicArrys[themeid-1].TryGetValue(tag, out tmpList)){
 			if(tmpList.Contains(_obj))

@@ -6,13 +6,13 @@ public class ChangeAttribute : MonoBehaviour {
 
     float[] MaxOffset={2,2.4f,2.2f,2,2,6};
 
-    private CameraFollow camer;
+    private CameraFollow cameraFollow;
     private DataManager data;
     
     // Use this for initialization
     void Start()
     {
-        camer = CameraFollow.self;
+        cameraFollow = CameraFollow.self;
         data = DataManager.self;
         if (collider)
         {
@@ -24,7 +24,7 @@ public class ChangeAttribute : MonoBehaviour {
     {
         if (other.tag == "hitCollider")
         {
-            camer.SetCameraAttribue(nextCameraAttribute);
+            cameraFollow.SetCameraAttribue(nextCameraAttribute);
             data.MaxOffset=MaxOffset[nextTheme-1];
             Destroy(this);
         }

@@ -119,7 +119,7 @@ public class MapManager : MonoBehaviour
 			if (mapCount > 	sceneSubCount[CurMapTheme-1]) // mapCount 当前地图数
             {
                  //进入下一个场景		
-				tempMap = getTranslateMap();
+				tempMap = getTransitionMap();
                 CurMapTheme = tempMap.GetComponent<MapNode>().transitionType;
 				initMapParameter();
 				
@@ -276,7 +276,7 @@ public class MapManager : MonoBehaviour
 	}
 			
   //过渡地图 使用的关联矩阵
-  public GameObject getTranslateMap()
+  public GameObject getTransitionMap()
   {
 
      	int nextTheme=5;//当前场景的 下一个场景(当前任务的第一个场景是默认场景)
@@ -499,10 +499,10 @@ public class MapManager : MonoBehaviour
         }
 
 		GameObject end = getEndMapAtScene();
-		TurnMode mode_ = end.GetComponent<MapNode>().turnType;
+		TurnMode endMode = end.GetComponent<MapNode>().turnType;
 		
 		
-        if (mode_ != TurnMode.TRoad)
+        if (endMode != TurnMode.TRoad)
         {
 			if (PlayerCtrl.self.CurMapMode == MapMode.SwimFlip)
 			{
@@ -811,16 +811,16 @@ public class MapManager : MonoBehaviour
             if (mapNode.CreateCoinList[i].coinMode == CoinMode.Normal)
             {
 
-                int random = UnityEngine.Random.Range(0,Mathf.FloorToInt(num*0.4f));
-                int random1 = UnityEngine.Random.Range(Mathf.FloorToInt(num*0.65f),num);
+                int first = UnityEngine.Random.Range(0,Mathf.FloorToInt(num*0.4f));
+                int last = UnityEngine.Random.Range(Mathf.FloorToInt(num*0.65f),num);
 
-                float tt = 1 / (num - 1f);
+                float step = 1 / (num - 1f);
 
                 float r = UnityEngine.Random.Range(-1.8f,1.8f);
 
-                for (int k = random; k <= random1; k++)
+                for (int k = first; k <= last; k++)
                 {
-                    float t = 0.01f + k * tt;
+                    float t = 0.01f + k * step;
 
                     Vector3 pos = Vector3.Lerp(point1, point2, t);
 
@@ -838,14 +838,14 @@ public class MapManager : MonoBehaviour
             }
             else if (mapNode.CreateCoinList[i].coinMode == CoinMode.Jump)
             {
-                int random = UnityEngine.Random.Range(0,Mathf.FloorToInt(num*0.4f));
-                int random1 = UnityEngine.Random.Range(Mathf.FloorToInt(num*0.65f),num);
+                int first = UnityEngine.Random.Range(0,Mathf.FloorToInt(num*0.4f));
+                int last = UnityEngine.Random.Range(Mathf.FloorToInt(num*0.65f),num);
                 
-                float tt = 1 / (num - 1f);
+                float step = 1 / (num - 1f);
 
-                for (int k = random; k <= random1; k++)
+                for (int k = first; k <= last; k++)
                 {
-                    float t = (k) * tt;
+                    float t = k * step;
 
                     Vector3 pos = Vector3.Lerp(point1, point2, t);
 
@@ -861,14 +861,14 @@ public class MapManager : MonoBehaviour
             else if (mapNode.CreateCoinList[i].coinMode == CoinMode.Sin)
             {
 
-                int random = UnityEngine.Random.Range(0,Mathf.FloorToInt(num*0.4f));
-                int random1 = UnityEngine.Random.Range(Mathf.FloorToInt(num*0.65f),num);
+                int first = UnityEngine.Random.Range(0,Mathf.FloorToInt(num*0.4f));
+                int last = UnityEngine.Random.Range(Mathf.FloorToInt(num*0.65f),num);
 
-                float tt = 1 / (num - 1f);
+                float step = 1 / (num - 1f);
 
-                for (int k = random; k <= random1; k++)
+                for (int k = first; k <= last; k++)
                 {
-                    float t = k * tt;
+                    float t = k * step;
 
                     Vector3 pos = Vector3.Lerp(point1, point2, t);
 
@@ -886,14 +886,14 @@ public class MapManager : MonoBehaviour
             }
             else
             {
-                int random = UnityEngine.Random.Range(0,Mathf.FloorToInt(num*0.4f));
-                int random1 = UnityEngine.Random.Range(Mathf.FloorToInt(num*0.65f),num);
+                int first = UnityEngine.Random.Range(0,Mathf.FloorToInt(num*0.4f));
+                int last = UnityEngine.Random.Range(Mathf.FloorToInt(num*0.65f),num);
                 
-                float tt = 1 / (num - 1f);
+                float step = 1 / (num - 1f);
 
-                for (int k = random; k <= random1; k++)
+                for (int k = first; k <= last; k++)
                 {
-                    float t = k * tt;
+                    float t = k * step;
 
                     Vector3 pos = Vector3.Lerp(point1, point2, t);
                     GameObject go = Instantiate(asset.PropCoin, pos, Quaternion.identity) as GameObject;

@@ -65,11 +65,11 @@ public class MapNode : MonoBehaviour {
             oms[i].Reset();
         }
 
-        CreateCoins scco = gameObject.GetComponent<CreateCoins>();
+        CreateCoins createCoins = gameObject.GetComponent<CreateCoins>();
         // Pieces without CreateCoins skip coin removal.
-        if (scco)
+        if (createCoins)
         {
-            scco.DestroyCoins();
+            createCoins.DestroyCoins();
         }
 
         ResetCollider();

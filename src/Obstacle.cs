@@ -20,7 +20,7 @@ public class Obstacle : MonoBehaviour{
     public float aniSpeed = 0.4f;
 	
     AnimationClip[] m_AniClip;
-    string str;
+    string clipName;
     Animation ani;
     bool isPlayed = true;
 	// Use this for initialization
@@ -52,7 +52,7 @@ public class Obstacle : MonoBehaviour{
             ani = GetComponentInChildren<Animation>();
             if (ani)
             {
-                str = "Take 001";
+                clipName = "Take 001";
                 isPlayed = false;
             }
         }
@@ -69,7 +69,7 @@ public class Obstacle : MonoBehaviour{
         {
             if (type == Type.Anim&&!isPlayed)
             {
-                ani[str].speed = aniSpeed;
+                ani[clipName].speed = aniSpeed;
                 ani.Play();
                 isPlayed = true;
             }

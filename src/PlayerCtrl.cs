@@ -677,11 +677,11 @@ public class PlayerCtrl : MonoBehaviour
     float GetHeight(Vector3 v)
     {
         Ray ray = new Ray(v, Vector3.down);
-        RaycastHit lr = new RaycastHit();
+        RaycastHit hit = new RaycastHit();
 
-        if (Physics.Raycast(ray, out lr, 15f))
+        if (Physics.Raycast(ray, out hit, 15f))
         {
-            return v.y - lr.point.y;
+            return v.y - hit.point.y;
         }
         return 0;
     }
@@ -1153,9 +1153,9 @@ public class PlayerCtrl : MonoBehaviour
         {
             return;
         }
-        Vector3 arg = tr.position - preLocation;
+        Vector3 moved = tr.position - preLocation;
         preLocation = tr.position;
-        float resultZ = Vector3.Dot(tr.forward, arg);
+        float resultZ = Vector3.Dot(tr.forward, moved);
         if (resultZ < 0.1f)
         {
             cantMoveCount++;
