@@ -1244,7 +1244,7 @@ public class PlayerCtrl : MonoBehaviour
         modelControl.setRevivePose();
         MapManager.self.EnableMapCollider();
         CameraFollow.self.SetFollow(true);
-        base.enabled = true;
+        enabled = true;
         beforeTurn = false;
 
         if (mapMode == MapMode.Fall)

@@ -26,7 +26,7 @@ public class PlayerData : MonoBehaviour {
 	
 	public void Read()
 	{
-		musicOn = PlayerPrefs.GetInt("musicOn", 1) ==1? true : false;
+		musicOn = PlayerPrefs.GetInt("musicOn", 1) ==1;
 		SoundManager.self.setVolum();
 		
 		DataManager.self.ReadData();
